@@ -25,7 +25,7 @@ namespace Bible_Trivia_AE
         public BecomeAChristianScreen(ScreenManager screenMan)
             : base(screenMan)
         {
-            currentScreenState = ScreenState.Transition;
+            currentScreenState = ScreenState.TransitionOn;
         }
 
         public override void Initialize()

@@ -10,25 +10,8 @@ using Microsoft.Xna.Framework.Media;
 using SynapseGaming.LightingSystem.Effects.Forward;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Compositing;
-using SynapseGaming.LightingSystem.Serialized;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem;
-using SynapseGaming.LightingSystem.Data;
-using SynapseGaming.LightingSystem.Editor.Codecs;
-using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Editor.Serializers;
-using SynapseGaming.LightingSystem.Composites;
-using SynapseGaming.LightingSystem.Animation;
-using SynapseGaming.LightingSystem.Importer;
-using SynapseGaming.LightingSystem.Rendering.Models;
-using SynapseGaming.LightingSystem.Rendering.Skinning;
-using SynapseGaming.LightingSystem.Streaming;
-using SynapseGaming.LightingSystem.Core.Traversal;
 using XNALibrary;
 using XNALibrary.Avatars;
-using XNALibrary.Cameras.Paths;
-using SynapseGaming.LightingSystem.Synchronous;
 
 
 namespace Bible_Trivia_AE

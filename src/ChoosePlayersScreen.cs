@@ -236,7 +236,7 @@ namespace Bible_Trivia_AE
         public override void HandleInput()
         {
             // Input is ignored mid-transition, so a second A or B press cannot start a swap twice.
-            if (currentScreenState != ScreenState.Idle)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             if (GameManager.input.ButtonPressed(GameManager.mainPlayer.Index, Buttons.Back) || 
@@ -390,7 +390,7 @@ namespace Bible_Trivia_AE
 
 
             //Draws background overlay
-            if (currentScreenState == ScreenState.Idle)
+            if (currentScreenState == ScreenState.Active)
                 (GameManager.game as StarterGame).DrawBubbles();
 
             // The screen slides in from above the top edge, rests centred at (640, 360), and
@@ -425,7 +425,7 @@ namespace Bible_Trivia_AE
             // The avatars are rendered only while the screen is idle. During a transition the
             // targets keep nothing useful, because of DiscardContents, but the sprites are still
             // drawn from them.
-            if (currentScreenState == ScreenState.Idle)
+            if (currentScreenState == ScreenState.Active)
             {
                 if (player1 != null && joinedIn1)
                 {

@@ -44,8 +44,8 @@ namespace Bible_Trivia_AE
 		public override void Initialize()
 		{
 
-			//turn the screen on and start the transition off countdown
-			base.CurrentScreenState = ScreenState.TransitionOff;
+			//fade the screen on; it fades off over transitionOffTime when swapped away
+			base.CurrentScreenState = ScreenState.TransitionOn;
 			transitionOffTime = TimeSpan.FromSeconds(3);
 
 			base.Initialize();
@@ -77,7 +77,7 @@ namespace Bible_Trivia_AE
 				return;
 
 			//if the video hasn't been played and the screen is transitioned on, play the video
-			if (currentScreenState == ScreenState.On &&
+			if (currentScreenState == ScreenState.Active &&
 				player.State == MediaState.Stopped && !hasLooped)
 			{
 				//play the video
@@ -92,7 +92,7 @@ namespace Bible_Trivia_AE
 
 			// Also true on the first On frame before Play takes effect. If the state still reads
 			// Stopped, the screen is swapped before the video has shown.
-			if (currentScreenState == ScreenState.On &&
+			if (currentScreenState == ScreenState.Active &&
 				player.State == MediaState.Stopped)
 			{
 				//go to next screen (main menu)

@@ -96,12 +96,13 @@ namespace Bible_Trivia_AE
                             break;
                     }
 
-                    // Swapping away leaves the Active state, so presses from later loop iterations
-                    // in the same frame still pass here and may reassign mainPlayer.
+                    // The first match ends the loop, so later pads in the same frame cannot
+                    // reassign mainPlayer.
                     GameManager.screens.SwapScreen(myName, "MainMenu", myName);
                     GameManager.audio.PlaySound("Net Swish");
                     ((StarterGame)GameManager.game).ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
                     StarterGame.drawDots = true;
+                    break;
                 }
             }
 

@@ -34,11 +34,11 @@ namespace Bible_Trivia_AE
             // The list is rebuilt here so menuEntries.Count sets the wrap range in
             // HandleMenuInput.
             menuEntries = new List<MenuEntry>();
-            menuEntries.Add(new MenuEntry((int)(MainMenu.Controls.Play), "Play"));
-            menuEntries.Add(new MenuEntry((int)(MainMenu.Controls.Options), "Options"));
-            menuEntries.Add(new MenuEntry((int)(MainMenu.Controls.AnimateAbom), "Other Games"));
-            menuEntries.Add(new MenuEntry((int)(MainMenu.Controls.Credits), "Credits"));
-            menuEntries.Add(new MenuEntry((int)(MainMenu.Controls.Exit), "Exit"));
+            menuEntries.Add(new MenuEntry((int)(MainMenuScreen.Controls.Play), "Play"));
+            menuEntries.Add(new MenuEntry((int)(MainMenuScreen.Controls.Options), "Options"));
+            menuEntries.Add(new MenuEntry((int)(MainMenuScreen.Controls.AnimateAbom), "Other Games"));
+            menuEntries.Add(new MenuEntry((int)(MainMenuScreen.Controls.Credits), "Credits"));
+            menuEntries.Add(new MenuEntry((int)(MainMenuScreen.Controls.Exit), "Exit"));
 
             highlight.Scale = new Vector2(0.95f);
         }

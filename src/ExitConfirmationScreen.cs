@@ -60,7 +60,7 @@ namespace Bible_Trivia_AE
         {
             // Input is ignored during transitions, so a held or repeated A cannot act twice while
             // the screen slides.
-            if (currentScreenState != ScreenState.normal)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             HandleMenuInput(GameManager.mainPlayer.Index);

@@ -59,7 +59,7 @@ namespace Bible_Trivia_AE
 
         public override void HandleInput()
         {
-            if (currentScreenState != ScreenState.normal)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             HandleMenuInput(GameManager.mainPlayer.Index);

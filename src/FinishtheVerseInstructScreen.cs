@@ -29,7 +29,7 @@ namespace Bible_Trivia_AE
         public FinishtheVerseInstructScreen(ScreenManager screenMan)
             : base(screenMan)
         {
-            currentScreenState = ScreenState.Transition;
+            currentScreenState = ScreenState.TransitionOn;
 
             // The clock starts in the constructor, so it is not restarted when the screen is
             // reused. timeLeft is also never reset.

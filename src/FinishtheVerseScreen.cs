@@ -71,8 +71,8 @@ namespace Bible_Trivia_AE
             : base(screenMan)
         {
             // The screen starts in a transitioning state. HandleStates only leaves the round when
-            // the state is normal, so the base class has to move it to normal first.
-            currentScreenState = ScreenState.transitioningOut;
+            // the state is Active, so the base class has to move it to Active first.
+            currentScreenState = ScreenState.TransitionOn;
             transitionOnTime = TimeSpan.FromSeconds(1.5);
             transitionOffTime = TimeSpan.FromSeconds(0);
 
@@ -429,13 +429,13 @@ namespace Bible_Trivia_AE
 
                 if (showAnswersTimer < TimeSpan.Zero)
                 {
-                    // Leaves only from the normal state. Setting transitioningOut then stops the
+                    // Leaves only from the Active state. Setting TransitionOn then stops the
                     // Living Room call from running again on later frames while the timer is still
                     // below zero.
-                    if (currentScreenState == ScreenState.normal)
+                    if (currentScreenState == ScreenState.Active)
                     {
                         (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).GoBack(false);
-                        currentScreenState = ScreenState.transitioningOut;
+                        currentScreenState = ScreenState.TransitionOn;
                         transitionPosition = 0;
                     }
                 }

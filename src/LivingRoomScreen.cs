@@ -12,13 +12,7 @@ using XNALibrary;
 #region SynapseGaming Using Statements
 
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Geometry;
-using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Shadows;
-using SynapseGaming.LightingSystem.Utilities;
 
 #endregion
 
@@ -133,7 +127,7 @@ namespace Bible_Trivia_AE
         {
             // The camera starts at the couch view, looking down -X toward the TV wall.
             screenManager = screenMan;
-            currentScreenState = ScreenState.transitioning;
+            currentScreenState = ScreenState.TransitionOn;
             overlapTransition = false;
             transitionEvent += new FinishedTransitioning(LivingRoomScreen_transitionEvent);
 
@@ -319,7 +313,7 @@ namespace Bible_Trivia_AE
         }
         public override void HandleInput()
         {
-            if (currentScreenState != ScreenState.active)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             // The free-look camera follows whichever controller holds the turn. This cast assumes
@@ -367,7 +361,7 @@ namespace Bible_Trivia_AE
             // The Win screen is entered only from the waiting state on an active screen. A score
             // that reaches 50 during a TV game therefore waits until GoBack has brought the camera
             // home and the timer has expired.
-            if (CheckIfWin() && currentScreenState == ScreenState.active && currState == GameState.waiting)
+            if (CheckIfWin() && currentScreenState == ScreenState.Active && currState == GameState.waiting)
             {
                 StarterGame.drawDots = true;
                 screenManager.SwapScreen(myName, "Win");
@@ -406,7 +400,7 @@ namespace Bible_Trivia_AE
                 {
                     // Repeats the win check from Update because this branch jumps to the TV
                     // without waiting for input.
-                    if (CheckIfWin() && currentScreenState == ScreenState.active && currState == GameState.waiting)
+                    if (CheckIfWin() && currentScreenState == ScreenState.Active && currState == GameState.waiting)
                     {
                         StarterGame.drawDots = true;
                         screenManager.SwapScreen(myName, "Win");
@@ -683,7 +677,7 @@ namespace Bible_Trivia_AE
         /// </summary>
         private bool SomeoneWon()
         {
-            if(currentScreenState == ScreenState.active)
+            if(currentScreenState == ScreenState.Active)
             {
                 if(GameManager.data.player1Score >= winPoint ||
                    GameManager.data.player2Score >= winPoint ||
@@ -961,7 +955,7 @@ namespace Bible_Trivia_AE
         /// </summary>
         private void RenderTargetAvatars(SpriteBatch sprBatch)
         {
-            if (currentScreenState == ScreenState.active)
+            if (currentScreenState == ScreenState.Active)
             {
                 // Each avatar drawn to a target needs the renderer created for that slot in
                 // SwappedHandler.

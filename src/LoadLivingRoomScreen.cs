@@ -101,7 +101,7 @@ namespace Bible_Trivia_AE
  that the man of God may be complete,
  thoroughly equipped for every good work.""
 -2 Timothy 3:16-17";
-            GameManager.gameText["Score"].Draw(version, new Vector2(640, 360), Color.White * TransitionPosition, 0, Text.Justification.Middle);
+            GameManager.gameText["Score"].Draw(version, new Vector2(640, 360), Color.White * TransitionPosition, 0, Text.Justification.Center);
             spriteBatch.End();
 
             // present the back buffer

@@ -12,7 +12,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using XNALibrary.Text;
+using static XNALibrary.Text;
 
 namespace Bible_Trivia_AE
 {
@@ -739,7 +739,7 @@ namespace Bible_Trivia_AE
 				GameManager.gameText["Scroll"]
 					.Draw("Choose the difficulty level of your question",
 						new Vector2(640, 290), Color.Black * .777f * textAlpha,
-							0f, Justification.center);
+							0f, Justification.Center);
 
 				GameManager.gameText["Answers"]
 					.Draw("Easy (1 point)",
@@ -762,7 +762,7 @@ namespace Bible_Trivia_AE
 				GameManager.gameText["Scroll"]
 					.Draw(currQuestion.question,
 						new Vector2(640, 290), Color.Black * .777f * textAlpha,
-							0f, Justification.center);
+							0f, Justification.Center);
 
 				GameManager.gameText["Answers"]
 					.Draw(currQuestion.answer1,
@@ -846,7 +846,7 @@ namespace Bible_Trivia_AE
 				GameManager.gameText["Scroll"]
 					.Draw(currQuestion.question,
 						new Vector2(640, 290), Color.Black * .777f,
-							0f, Justification.center);
+							0f, Justification.Center);
 
 				GameManager.gameText["Answers"]
 					.Draw(currQuestion.answer1,
@@ -867,7 +867,7 @@ namespace Bible_Trivia_AE
 				GameManager.gameText["Main"]
 					.Draw(currQuestion.verse,
 						new Vector2(640, 690 - 35 - 36), Color.White * transitionPosition,
-						0f, Justification.center);
+						0f, Justification.Center);
 			}
 			
 

@@ -15,6 +15,8 @@ namespace Bible_Trivia_AE
     /// </summary>
     public class MainMenuScreen : MenuScreen
     {
+        public enum Controls { Play, Options, AnimateAbom, Credits, Exit };
+
         /// <summary>
         /// Remembers which row entry was selected before moving to entry 5, so that the next Up or
         /// Down returns to it.
@@ -29,9 +31,9 @@ namespace Bible_Trivia_AE
         public MainMenuScreen(ScreenManager screenMan)
             : base(screenMan)
         {
-            // Starts in Transition so the first frames slide in, and HandleInput ignores input
+            // Starts in TransitionOn so the first frames slide in, and HandleInput ignores input
             // until the state becomes Active.
-            currentScreenState = ScreenState.Transition;
+            currentScreenState = ScreenState.TransitionOn;
 
             menuEntries = new List<MenuEntry>();
 

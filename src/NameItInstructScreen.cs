@@ -18,7 +18,7 @@ namespace Bible_Trivia_AE
         public NameItInstructScreen(XNALibrary.ScreenManager screenMan)
             : base(screenMan)
         {
-            currentScreenState = ScreenState.Transition_On;
+            currentScreenState = ScreenState.TransitionOn;
 
             // The clock animation starts when the screen is built, not when it is shown, so its
             // frames advance from Update calls only.
@@ -53,7 +53,7 @@ namespace Bible_Trivia_AE
 
         public override void HandleInput()
         {
-            if (currentScreenState != ScreenState.Shown)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             base.HandleInput();
@@ -66,15 +66,15 @@ namespace Bible_Trivia_AE
             clock.Update(gameTime);
 
             timeLeft -= gameTime.ElapsedGameTime;
-            // The swap is tried only when Shown, so a timeout during the slide in waits until the
+            // The swap is tried only when Active, so a timeout during the slide in waits until the
             // screen is fully shown; timeLeft stays clamped at 0 meanwhile.
             if (timeLeft <= System.TimeSpan.Zero)
             {
                 timeLeft = System.TimeSpan.Zero;
 
-                if (currentScreenState == ScreenState.Shown)
+                if (currentScreenState == ScreenState.Active)
                 {
-                    // After the swap this screen is no longer Shown, so the swap, load and sound
+                    // After the swap this screen is no longer Active, so the swap, load and sound
                     // happen only once.
                     screenManager.SwapReplace(myName, "NameIt");
                     screenManager.LoadScreen("NameIt");

@@ -462,11 +462,11 @@ namespace Bible_Trivia_AE
             {
                 showAnswersTimer -= gameTime.ElapsedGameTime;
                 // After 5 seconds of showing the answer, the return to the Living Room still waits
-                // until the screen's own state reaches TransitionOff. The state is then reset so
+                // until the screen's own state is Active. The state is then reset so
                 // that GoBack runs only once.
                 if (showAnswersTimer < TimeSpan.Zero)
                 {
-                    if (currentScreenState == ScreenState.TransitionOff)
+                    if (currentScreenState == ScreenState.Active)
                     {
                         (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).GoBack(false);
                         currentScreenState = ScreenState.TransitionOn;

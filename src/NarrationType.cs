@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework.Audio;
-using XNALibrary.Helpers;
 
 namespace Bible_Trivia_AE {
     /// <summary>

@@ -94,7 +94,7 @@ namespace Bible_Trivia_AE
         {
             // The screen starts fading in, and its timer text uses transitionPosition as an
             // opacity factor.
-            currentScreenState = ScreenState.transitionOn;
+            currentScreenState = ScreenState.TransitionOn;
 
             transitionOnTime = TimeSpan.FromSeconds(1.5);
             // With zero off time the screen leaves at once when play returns to the living room.
@@ -685,12 +685,12 @@ namespace Bible_Trivia_AE
                 
                 if (showAnswersTimer < TimeSpan.Zero)
                 {
-                    // The active check means GoBack is called only once. Setting transitionOn
+                    // The active check means GoBack is called only once. Setting TransitionOn
                     // straight after makes later frames skip this block.
-                    if (currentScreenState == ScreenState.active)
+                    if (currentScreenState == ScreenState.Active)
                     {
                         (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).GoBack(false);
-                        currentScreenState = ScreenState.transitionOn;
+                        currentScreenState = ScreenState.TransitionOn;
                         // Resetting the transition position also makes the timer text fade in
                         // again the next time this screen is drawn.
                         transitionPosition = 0.0f;

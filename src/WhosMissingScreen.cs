@@ -69,7 +69,7 @@ namespace Bible_Trivia_AE
         public WhosMissingScreen(XNALibrary.ScreenManager screenMan)
             : base(screenMan)
         {
-            currentScreenState = ScreenState.Transition_On;
+            currentScreenState = ScreenState.TransitionOn;
             transitionOnTime = System.TimeSpan.FromSeconds(1.5);
             transitionOffTime = System.TimeSpan.FromSeconds(0);
 
@@ -372,20 +372,20 @@ namespace Bible_Trivia_AE
             #endregion
             #region moveOn
             // showAnswersTimer is never clamped; once below zero this block runs every frame but
-            // leaves only when the screen is Shown.
+            // leaves only when the screen is Active.
             if (currState == GameState.moveOn)
             {
                 showAnswersTimer -= gameTime.ElapsedGameTime;
                 if (showAnswersTimer < System.TimeSpan.Zero)
                 {
-                    if (currentScreenState == ScreenState.Shown)
+                    if (currentScreenState == ScreenState.Active)
                     {
                         (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).GoBack(false);
 
-                        // Set back to Transition_On with position 0 so the next time this screen
-                        // is shown it fades in again; after this the Shown check fails and GoBack
+                        // Set back to TransitionOn with position 0 so the next time this screen
+                        // is shown it fades in again; after this the Active check fails and GoBack
                         // is not called twice.
-                        currentScreenState = ScreenState.Transition_On;
+                        currentScreenState = ScreenState.TransitionOn;
                         transitionPosition = 0;
                     }
                 }

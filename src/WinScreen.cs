@@ -79,7 +79,7 @@ namespace Bible_Trivia_AE
             : base(screenMan)
         {
             // The screen fades in over 1.5 seconds and leaves at once when swapped away.
-            currentScreenState = ScreenState.VISIBLE;
+            currentScreenState = ScreenState.TransitionOn;
             transitionOnTime = TimeSpan.FromSeconds(1.5);
             transitionOffTime = TimeSpan.FromSeconds(0);
         }
@@ -322,7 +322,7 @@ namespace Bible_Trivia_AE
         {
             // While the screen is fading in, no thumbnails are rendered. The score cards then
             // sample whatever the avatar targets already hold.
-            if (currentScreenState != ScreenState.TRANSITION_ON)
+            if (currentScreenState != ScreenState.TransitionOn)
             {
                 if (GameManager.data.player1 != null)
                 {

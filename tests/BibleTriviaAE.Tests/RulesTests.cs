@@ -1,0 +1,159 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Bible_Trivia_AE;
+using XNALibrary;
+using Xunit;
+
+namespace BibleTriviaAE.Tests
+{
+    /// <summary>
+    /// The library rules the screens rest on: swapping screens, transitions and presses.
+    /// </summary>
+    public class RulesTests
+    {
+        class TestScreen : Screen
+        {
+            public int swapped, loaded, unloaded;
+
+            public TestScreen(ScreenManager screenMan, bool popup = false)
+                : base(screenMan)
+            {
+                IsPopup = popup;
+            }
+
+            public override void LoadContent(Microsoft.Xna.Framework.Content.ContentManager content) { loaded++; base.LoadContent(content); }
+            public override void UnloadContent() { unloaded++; base.UnloadContent(); }
+            public override void SwappedHandler() { swapped++; }
+        }
+
+        static readonly StarterGame game = new StarterGame();
+
+        static void Frames(ScreenManager screens, double seconds)
+        {
+            for (double t = 0; t < seconds; t += 0.1)
+                screens.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.1)));
+        }
+
+        [Fact]
+        public void ASwapTransitionsTheOldScreenOffAndTheNewOneOnThenUnloadsTheOld()
+        {
+            ScreenManager screens = new ScreenManager(game);
+            TestScreen a = new TestScreen(screens), b = new TestScreen(screens);
+            screens.AddScreen("A", a);
+            screens.AddScreen("B", b);
+            Assert.Same(a, screens.activeScreen);
+
+            screens.SwapScreen("A", "B", "A");
+            Assert.Equal(Screen.ScreenState.TransitionOff, a.currentScreenState);
+            Assert.Equal(Screen.ScreenState.TransitionOn, b.currentScreenState);
+            Assert.Same(b, screens.activeScreen);
+            Assert.Equal((1, 1), (b.swapped, b.loaded));
+            Assert.Same(a, b.fromScreen);
+
+            Frames(screens, 0.6);
+            Assert.Equal(Screen.ScreenState.Hidden, a.currentScreenState);
+            Assert.Equal(Screen.ScreenState.Active, b.currentScreenState);
+            Assert.Equal(1, a.unloaded);
+
+            screens.SwapScreen("B", "A");
+            Assert.Equal(1, a.loaded);
+            Frames(screens, 0.6);
+            Assert.Equal(0, b.unloaded);
+        }
+
+        [Fact]
+        public void AScreenThatDoesNotOverlapWaitsForTheOldOneToBeOff()
+        {
+            ScreenManager screens = new ScreenManager(game);
+            TestScreen a = new TestScreen(screens), b = new TestScreen(screens);
+            screens.AddScreen("A", a);
+            screens.AddScreen("B", b);
+            b.overlapTransition = false;
+            Frames(screens, 0.6);
+
+            screens.SwapScreen("A", "B");
+            Assert.Null(screens.activeScreen);
+            Assert.Equal(0, b.swapped);
+            Frames(screens, 0.7);
+            Assert.Same(b, screens.activeScreen);
+            Assert.Equal(Screen.ScreenState.TransitionOn, b.currentScreenState);
+        }
+
+        [Fact]
+        public void APopupCoversAScreenThatComesBackAsItWasOrLeavesWithIt()
+        {
+            ScreenManager screens = new ScreenManager(game);
+            TestScreen room = new TestScreen(screens), popup = new TestScreen(screens, true), menu = new TestScreen(screens);
+            screens.AddScreen("Room", room);
+            screens.AddScreen("Popup", popup);
+            screens.AddScreen("Menu", menu);
+            Frames(screens, 0.6);
+
+            screens.SwapScreen("Room", "Popup");
+            Assert.Same(room, popup.covering);
+            Assert.Equal(Screen.ScreenState.Active, room.currentScreenState);
+            screens.SwapScreen("Popup", "Room", "Popup");
+            Assert.Same(room, screens.activeScreen);
+            Assert.Equal(Screen.ScreenState.Active, room.currentScreenState);
+            Assert.Equal(Screen.ScreenState.TransitionOff, popup.currentScreenState);
+
+            Frames(screens, 0.6);
+            screens.SwapScreen("Room", "Popup");
+            screens.SwapScreen("Popup", "Menu", "Popup");
+            Assert.Equal(Screen.ScreenState.TransitionOff, room.currentScreenState);
+            Assert.Same(menu, screens.activeScreen);
+        }
+
+        [Fact]
+        public void SlidesRunFromTheirStartOnAndToTheirEndOff()
+        {
+            Vector2 onStart = new Vector2(0, -1), on = Vector2.Zero, offEnd = new Vector2(0, 1);
+            Assert.Equal(new Vector2(0, -0.5f), TransitionEffect.slideInAndOut(onStart, on, on, offEnd, 0.5f, Screen.ScreenState.TransitionOn));
+            Assert.Equal(new Vector2(0, 0.75f), TransitionEffect.slideInAndOut(onStart, on, on, offEnd, 0.25f, Screen.ScreenState.TransitionOff));
+        }
+
+        [Fact]
+        public void APressIsDownNowAndUpTheFrameBefore()
+        {
+            InputManager input = new InputManager();
+            bool down = false;
+            input.readKeyboard = () => down ? new KeyboardState(Keys.A) : new KeyboardState();
+            input.readGamePad = i => down && i == PlayerIndex.Two ? new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.B) : new GamePadState();
+            GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
+
+            down = true;
+            input.Update(frame);
+            Assert.True(input.KeyPressed(Keys.A));
+            Assert.True(input.ButtonPressed(PlayerIndex.Two, Buttons.B));
+            Assert.False(input.ButtonPressed(PlayerIndex.One, Buttons.B));
+            input.Update(frame);
+            Assert.False(input.KeyPressed(Keys.A));
+            Assert.False(input.ButtonPressed(PlayerIndex.Two, Buttons.B));
+            down = false;
+            input.Update(frame);
+            down = true;
+            input.Update(frame);
+            Assert.True(input.KeyPressed(Keys.A));
+        }
+
+        [Fact]
+        public void AHeldThumbstickRepeatsOnlyAfterItsInterval()
+        {
+            InputManager input = new InputManager();
+            input.readGamePad = i => new GamePadState(new Vector2(-1, 0), Vector2.Zero, 0, 0, new Buttons[0]);
+            GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.1));
+            int answers = 0;
+            for (int i = 0; i < 10; i++)
+            {
+                input.Update(frame);
+                if (input.ThumbStickTimedLeft(PlayerIndex.One))
+                    answers++;
+                Assert.False(input.ThumbStickTimedRight(PlayerIndex.One));
+            }
+            // Pushed at 0, then after the half second wait, then every 0.2 s: at 0.5 and 0.7.
+            Assert.InRange(answers, 3, 4);
+            Assert.False(input.ThumbStickTimedLeft(PlayerIndex.One, true));
+        }
+    }
+}
