@@ -146,7 +146,7 @@ namespace SynapseGaming.LightingSystem.Rendering
 
     public class RenderableMesh
     {
-        public Effect Effect { get; set; }
+        public object Effect { get; set; }
     }
 
     public class SceneObject
@@ -222,16 +222,14 @@ namespace SynapseGaming.LightingSystem.Rendering
 
 namespace SynapseGaming.LightingSystem.Effects.Forward
 {
-    /// <summary>
-    /// A lighting effect that only keeps its diffuse map; it is built on BasicEffect's shader.
-    /// </summary>
-    public class LightingEffect : Effect
-    {
-        public LightingEffect(GraphicsDevice device)
-            : base(new BasicEffect(device))
-        {
-        }
+    using Microsoft.Xna.Framework.Content;
 
+    /// <summary>
+    /// A mesh's lighting effect; it only keeps its diffuse map, as nothing is rendered.
+    /// </summary>
+    public class LightingEffect
+    {
+        [ContentSerializerIgnore]
         public Texture2D DiffuseMapTexture { get; set; }
     }
 }

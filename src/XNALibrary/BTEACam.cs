@@ -6,7 +6,7 @@ namespace XNALibrary
 {
     /// <summary>
     /// A 3D camera that is moved and turned with the gamepad thumbsticks
-    /// while it is in the frontal or back view.
+    /// while it is in the player, frontal or back view.
     /// </summary>
     public class BTEACam : Camera3D
     {
@@ -29,9 +29,9 @@ namespace XNALibrary
         {
             #region Thumbsticks
 
-            // Stick input moves the camera only in the frontal and back modes; other modes ignore
-            // the sticks.
-            if (currMode == CameraMode.Frontal || currMode == CameraMode.Back)
+            // Stick input moves the camera in the player, frontal and back modes; a transition
+            // ignores the sticks.
+            if (currMode == CameraMode.player || currMode == CameraMode.Frontal || currMode == CameraMode.Back)
             {
                 Vector2 leftThumb = GameManager.input.ThumbStickPosition(index, false);
                 Vector2 rightThumb = GameManager.input.ThumbStickPosition(index, true);

@@ -136,9 +136,7 @@ namespace XNALibrary
         public void ReplaceScreen(string oldName, string newName, Screen screen)
         {
             ScreenList.Remove(oldName);
-            screen.myName = newName;
-            ScreenList[newName] = screen;
-            screen.Initialize();
+            AddScreen(newName, screen, false);
         }
 
         /// <summary>

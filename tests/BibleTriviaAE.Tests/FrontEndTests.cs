@@ -33,7 +33,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void IntroPlaysThenCoverThenAOpensMainMenu() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void IntroPlaysThenCoverThenAOpensMainMenuScript(StarterGame game, GameDriver driver)
+        internal static void IntroPlaysThenCoverThenAOpensMainMenuScript(StarterGame game, GameDriver driver)
         {
             driver.Until(() => ((CompanyIntroScreen)GameDriver.Screen("CompanyIntro")).player.State == MediaState.Playing, "the intro video")
                 .UntilScreen("Cover")
@@ -50,7 +50,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void MainMenuWrapsLeftAndRightAndUpDownReachesBecomeAChristian() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void MainMenuWrapsLeftAndRightAndUpDownReachesBecomeAChristianScript(StarterGame game, GameDriver driver)
+        internal static void MainMenuWrapsLeftAndRightAndUpDownReachesBecomeAChristianScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Left).Check(() => Selected("MainMenu") == 4, "Left from Play wraps to Exit")
                 .Press(Keys.Right).Check(() => Selected("MainMenu") == 0, "Right from Exit wraps to Play")
@@ -63,7 +63,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void OptionsXSetsTheVolumesAndAReturns() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void OptionsXSetsTheVolumesAndAReturnsScript(StarterGame game, GameDriver driver)
+        internal static void OptionsXSetsTheVolumesAndAReturnsScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Right).Press(Keys.A).UntilScreen("Options")
                 .Press(Keys.Right).Press(Keys.X).Check(() => GameManager.audio.songVolume == 0, "music off")
@@ -76,7 +76,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void OtherGamesGridMovesWithinRowsAndColumns() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void OtherGamesGridMovesWithinRowsAndColumnsScript(StarterGame game, GameDriver driver)
+        internal static void OtherGamesGridMovesWithinRowsAndColumnsScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Right).Press(Keys.Right).Press(Keys.A).UntilScreen("Other")
                 .Press(Keys.Down).Check(() => Selected("Other") == 5, "Down moves a row")
@@ -90,7 +90,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void CreditsStepThroughPortraitsAndAReturns() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void CreditsStepThroughPortraitsAndAReturnsScript(StarterGame game, GameDriver driver)
+        internal static void CreditsStepThroughPortraitsAndAReturnsScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Left).Press(Keys.Left).Press(Keys.A).UntilScreen("Credits")
                 .Press(Keys.Left).Check(() => Selected("Credits") == 4, "Left wraps to the last portrait")
@@ -102,7 +102,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void BecomeAChristianTurnsFourPagesThenReturns() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void BecomeAChristianTurnsFourPagesThenReturnsScript(StarterGame game, GameDriver driver)
+        internal static void BecomeAChristianTurnsFourPagesThenReturnsScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Down).Press(Keys.A).UntilScreen("BecomeAChristian")
                 .Until(() => Prompt(game, 0) == "NEXT", "the NEXT prompt")
@@ -116,7 +116,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void ExitNoReturnsAndYesQuitsAfterThanks() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void ExitNoReturnsAndYesQuitsAfterThanksScript(StarterGame game, GameDriver driver)
+        internal static void ExitNoReturnsAndYesQuitsAfterThanksScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Back).UntilScreen("ExitConfirmation")
                 .Press(Keys.A).UntilScreen("MainMenu")
@@ -130,7 +130,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void PlayInTheTrialOpensThePurchasePromptWhichBuysNothing() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void PlayInTheTrialOpensThePurchasePromptWhichBuysNothingScript(StarterGame game, GameDriver driver)
+        internal static void PlayInTheTrialOpensThePurchasePromptWhichBuysNothingScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.A).UntilScreen("ObjectofGame")
                 .Press(Keys.A).UntilScreen("Trial")
@@ -144,7 +144,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void EndingTheTrialAfterTheIntroGoesToTheMainMenuOnce() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void EndingTheTrialAfterTheIntroGoesToTheMainMenuOnceScript(StarterGame game, GameDriver driver)
+        internal static void EndingTheTrialAfterTheIntroGoesToTheMainMenuOnceScript(StarterGame game, GameDriver driver)
         {
             driver.UntilScreen("Cover")
                 .Do(() => Guide.IsTrialMode = false)
@@ -157,7 +157,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void ARepeatedPromptRequestLeavesTheShownPromptInPlace() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void ARepeatedPromptRequestLeavesTheShownPromptInPlaceScript(StarterGame game, GameDriver driver)
+        internal static void ARepeatedPromptRequestLeavesTheShownPromptInPlaceScript(StarterGame game, GameDriver driver)
         {
             List<SlideInControl> controls = null;
             driver.UntilScreen("Cover")
@@ -178,7 +178,7 @@ namespace BibleTriviaAE.Tests
         [Fact]
         public void PadBackAndBLeaveTheScreensThatReadThem() { GameDriver.Play<FrontEndTests>(); }
 
-        public static void PadBackAndBLeaveTheScreensThatReadThemScript(StarterGame game, GameDriver driver)
+        internal static void PadBackAndBLeaveTheScreensThatReadThemScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver)
                 .Do(() => StarterGame.drawDots = false)

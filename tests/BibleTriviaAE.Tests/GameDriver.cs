@@ -71,7 +71,7 @@ namespace BibleTriviaAE.Tests
         {
             GameDriver driver;
             StarterGame game = NewGame(out driver);
-            Type.GetType(args[0]).GetMethod(args[1], new[] { typeof(StarterGame), typeof(GameDriver) }).Invoke(null, new object[] { game, driver });
+            Type.GetType(args[0]).GetMethod(args[1], BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(StarterGame), typeof(GameDriver) }).Invoke(null, new object[] { game, driver });
             game.Run();
             Console.WriteLine(driver.failure);
             return driver.failure == null ? 0 : 1;
@@ -81,13 +81,13 @@ namespace BibleTriviaAE.Tests
 
         public static Screen Screen(string name) { return GameManager.screens.ScreenList[name]; }
 
-        public GameDriver Until(Func<bool> condition, string what)
+        public GameDriver Until(Func<bool> condition, string what, double timeout = stepTimeout)
         {
             steps.Add(() =>
             {
                 if (condition())
                     return true;
-                if ((now - stepStarted).TotalSeconds > stepTimeout)
+                if ((now - stepStarted).TotalSeconds > timeout)
                     Fail("timed out waiting for " + what);
                 return false;
             });
@@ -129,11 +129,11 @@ namespace BibleTriviaAE.Tests
         }
 
         /// <summary>
-        /// Presses a button on pad one for a frame.
+        /// Presses a button on a pad for a frame.
         /// </summary>
-        public GameDriver PressButton(Buttons button)
+        public GameDriver PressButton(Buttons button, PlayerIndex pad = PlayerIndex.One)
         {
-            steps.Add(() => { GameManager.input.readGamePad = i => i == PlayerIndex.One ? new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button) : new GamePadState(); return true; });
+            steps.Add(() => { GameManager.input.readGamePad = i => i == pad ? new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button) : new GamePadState(); return true; });
             steps.Add(() => { GameManager.input.readGamePad = i => new GamePadState(); return true; });
             steps.Add(() => true);
             return this;
@@ -192,6 +192,11 @@ namespace BibleTriviaAE.Tests
         public static T Field<T>(object target, string name)
         {
             return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(target);
+        }
+
+        public static object Call(object target, string method)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, null);
         }
     }
 }

@@ -27,7 +27,13 @@ namespace BibleTriviaAE.Tests
             public override void SwappedHandler() { swapped++; }
         }
 
-        static readonly StarterGame game = new StarterGame();
+        // Sets up GameManager's statics, which screens and the camera read; it is never run.
+        static readonly StarterGame game;
+
+        static RulesTests()
+        {
+            game = new StarterGame();
+        }
 
         static void Frames(ScreenManager screens, double seconds)
         {
@@ -154,6 +160,52 @@ namespace BibleTriviaAE.Tests
             // Pushed at 0, then after the half second wait, then every 0.2 s: at 0.5 and 0.7.
             Assert.InRange(answers, 3, 4);
             Assert.False(input.ThumbStickTimedLeft(PlayerIndex.One, true));
+        }
+    
+        [Fact]
+        public void TheCameraEasesToItsTargetInTransitionAndMovesWithTheStickInPlayerMode()
+        {
+            BTEACam cam = new BTEACam();
+            cam.currMode = Camera3D.CameraMode.transition;
+            cam.DesiredPosition = new Vector3(-12, 0.9f, 0);
+            cam.DesiredYaw = MathHelper.PiOver2;
+            cam.Update(Matrix.Identity);
+            Assert.Equal(-12 * cam.Speed, cam.Position.X, 4);
+            Assert.False(Movement.IsAtTarget3D(cam.Position, cam.DesiredPosition, cam.Speed));
+            for (int i = 0; i < 200; i++)
+                cam.Update(Matrix.Identity);
+            Assert.True(Movement.IsAtTarget3D(cam.Position, cam.DesiredPosition, cam.Speed));
+            Assert.Equal(cam.DesiredYaw, cam.Yaw);
+
+            cam.currMode = Camera3D.CameraMode.player;
+            GameManager.input.readGamePad = i => new GamePadState(new Vector2(0, 1), Vector2.Zero, 0, 0, new Buttons[0]);
+            GameManager.input.Update(new GameTime());
+            Vector3 before = cam.Position;
+            cam.HandleInput(PlayerIndex.One);
+            cam.Update(Matrix.Identity);
+            Assert.Equal(1, Math.Abs(cam.Position.X - before.X), 3);
+            // At a yaw of 90 degrees the camera looks down -X, toward the TV.
+            Assert.Equal(-1, -cam.viewMatrix.M13, 4);
+        }
+
+        [Fact]
+        public void AnAnimationStopsAtItsLengthUnlessItLoopsAndPlayStartsTheNewClip()
+        {
+            var clip = new XNALibrary.Avatars.CustomAvatarAnimationPlayer("clip", TimeSpan.FromSeconds(2), null, null);
+            var other = new XNALibrary.Avatars.CustomAvatarAnimationPlayer("other", TimeSpan.FromSeconds(3), null, null);
+            var blend = new XNALibrary.Avatars.AvatarBlendedAnimation(clip);
+            blend.Update(TimeSpan.FromSeconds(1.5), false);
+            blend.Update(TimeSpan.FromSeconds(1), false);
+            Assert.Equal(clip.Length, clip.CurrentPosition);
+            blend.Update(TimeSpan.FromSeconds(1), true);
+            Assert.Equal(TimeSpan.FromSeconds(1), clip.CurrentPosition);
+
+            other.CurrentPosition = TimeSpan.FromSeconds(2);
+            blend.Play(other);
+            Assert.Equal(TimeSpan.Zero, blend.CurrentPosition);
+            blend.Update(TimeSpan.FromSeconds(0.5), false);
+            Assert.Equal(TimeSpan.FromSeconds(0.5), other.CurrentPosition);
+            Assert.Equal(other.Length, blend.Length);
         }
     }
 }
