@@ -122,10 +122,19 @@ namespace BibleTriviaAE.Tests
 
         public GameDriver Press(Keys key)
         {
-            steps.Add(() => { Push(0x300, 1, key); return true; });
-            Until(() => Keyboard.GetState().IsKeyDown(key), key + " down");
+            return Press(() => key);
+        }
+
+        /// <summary>
+        /// Presses the key that the game's state calls for when the step is reached.
+        /// </summary>
+        public GameDriver Press(Func<Keys> which)
+        {
+            Keys key = Keys.None;
+            steps.Add(() => { key = which(); Push(0x300, 1, key); return true; });
+            Until(() => Keyboard.GetState().IsKeyDown(key), "key down");
             steps.Add(() => { Push(0x301, 0, key); return true; });
-            return Until(() => Keyboard.GetState().IsKeyUp(key), key + " up");
+            return Until(() => Keyboard.GetState().IsKeyUp(key), "key up");
         }
 
         /// <summary>

@@ -30,6 +30,8 @@ namespace BibleTriviaAE.Tests
         // Sets up GameManager's statics, which screens and the camera read; it is never run.
         static readonly StarterGame game;
 
+        internal static StarterGame Game { get { return game; } }
+
         static RulesTests()
         {
             game = new StarterGame();
