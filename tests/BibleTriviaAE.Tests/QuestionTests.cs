@@ -33,14 +33,14 @@ namespace BibleTriviaAE.Tests
         /// <summary>
         /// From the living room's prompts, A takes the camera to the question.
         /// </summary>
-        static GameDriver ToQuestion(StarterGame game, GameDriver driver)
+        internal static GameDriver ToQuestion(StarterGame game, GameDriver driver)
         {
             return driver.Until(() => Prompt(game, 1) == "MOVE", "the living room's prompts", 40)
                 .Press(Keys.A)
                 .Until(() => Question != null && State == "diff", "the question screen");
         }
 
-        static Keys Key(int answer) { return answer == 1 ? Keys.A : answer == 2 ? Keys.B : Keys.X; }
+        internal static Keys Key(int answer) { return answer == 1 ? Keys.A : answer == 2 ? Keys.B : Keys.X; }
 
         [Fact]
         public void BPicksAMediumTrialQuestionAndRunningOutOfTimeIsWrong() { GameDriver.Play<QuestionTests>(); }
@@ -59,7 +59,7 @@ namespace BibleTriviaAE.Tests
                 .End();
         }
 
-        static int Right { get { return Of<Question>("currQuestion").correct; } }
+        internal static int Right { get { return Of<Question>("currQuestion").correct; } }
 
         [Fact]
         public void ARightAnswerScoresTheLevelAndContinuePassesTheTurn() { GameDriver.Play<QuestionTests>(); }
