@@ -166,9 +166,11 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class AvatarAnimation : IAvatarAnimation
     {
         TimeSpan position;
+        readonly AvatarAnimationPreset preset;
 
         public AvatarAnimation(AvatarAnimationPreset animationPreset)
         {
+            preset = animationPreset;
             Length = TimeSpan.FromSeconds(2);
         }
 
