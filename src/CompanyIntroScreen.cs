@@ -90,7 +90,7 @@ namespace Bible_Trivia_AE
 				hasLooped = true;
 			}
 
-			// Also true on the first On frame before Play takes effect. If the state still reads
+			// Also true on the first Active frame before Play takes effect. If the state still reads
 			// Stopped, the screen is swapped before the video has shown.
 			if (currentScreenState == ScreenState.Active &&
 				player.State == MediaState.Stopped)

@@ -22,17 +22,13 @@ namespace BibleTriviaAE.Tests
             public override int Next(int maxValue) { return value; }
         }
 
-        static LivingRoomScreen Room { get { return (LivingRoomScreen)GameDriver.Screen("Living Room"); } }
+        static string OnTV { get { return GameDriver.TV.activeScreen == null ? null : GameDriver.TV.activeScreen.myName; } }
 
-        static ScreenManager TV { get { return GameDriver.Field<ScreenManager>(Room, "livingRoomScreenManager"); } }
+        static bool AllPlay { get { return GameDriver.Field<bool>(GameDriver.Room, "allPlay"); } }
 
-        static string OnTV { get { return TV.activeScreen == null ? null : TV.activeScreen.myName; } }
+        static int Animation(string player) { return GameDriver.Field<int>(GameDriver.Field<Player>(GameDriver.Room, player), "currAnimation"); }
 
-        static bool AllPlay { get { return GameDriver.Field<bool>(Room, "allPlay"); } }
-
-        static int Animation(string player) { return GameDriver.Field<int>(GameDriver.Field<Player>(Room, player), "currAnimation"); }
-
-        static int Answer(string screen) { return GameDriver.Field<int>(TV.ScreenList[screen], "correctAnswer"); }
+        static int Answer(string screen) { return GameDriver.Field<int>(GameDriver.TV.ScreenList[screen], "correctAnswer"); }
 
         static Keys Key(int answer) { return answer == 0 ? Keys.A : answer == 1 ? Keys.B : Keys.X; }
 
@@ -46,15 +42,15 @@ namespace BibleTriviaAE.Tests
                     .PressButton(Buttons.Start, PlayerIndex.Two)
                     .Press(Keys.A).UntilScreen("Living Room")
                     .Do(() => GameManager.data.playersTurn = 1))
-                .Do(() => GameDriver.Field<Player>(Room, "player2").Score = 14)
-                .Do(() => GameDriver.Set(Room, "rand", new Always(bonusGame)))
+                .Do(() => GameDriver.Field<Player>(GameDriver.Room, "player2").Score = 14)
+                .Do(() => GameDriver.Set(GameDriver.Room, "rand", new Always(bonusGame)))
                 .Press(Keys.A)
                 .Press(() => QuestionTests.Key(QuestionTests.Right))
-                .Until(() => GameDriver.Field<object>(TV.activeScreen, "currState").ToString() == "moveOn", "the CONTINUE prompt", 5)
+                .Until(() => GameDriver.Field<object>(GameDriver.TV.activeScreen, "currState").ToString() == "moveOn", "the CONTINUE prompt", 5)
                 .Press(Keys.A)
                 .Until(() => AllPlay, "the all-play")
-                .Until(() => OnTV == screen + "Instruct", "the bonus game's instructions on the TV", 20)
-                .Until(() => OnTV == screen && TV.activeScreen.currentScreenState == XNALibrary.Screen.ScreenState.Active, "the bonus game", 15);
+                .Until(() => OnTV == screen + "Instruct", "the bonus game's instructions on the GameDriver.TV", 20)
+                .Until(() => OnTV == screen && GameDriver.TV.activeScreen.currentScreenState == XNALibrary.Screen.ScreenState.Active, "the bonus game", 15);
         }
 
         [Fact]
@@ -65,26 +61,26 @@ namespace BibleTriviaAE.Tests
             QuestionTests.ToQuestion(game, LivingRoomTests.ToChoosePlayers(driver)
                     .PressButton(Buttons.Start, PlayerIndex.Two)
                     .Press(Keys.A).UntilScreen("Living Room"))
-                .Do(() => GameDriver.Field<Player>(Room, "player1").Score = 14)
+                .Do(() => GameDriver.Field<Player>(GameDriver.Room, "player1").Score = 14)
                 .Press(Keys.A)
                 .Press(() => QuestionTests.Key(QuestionTests.Right))
-                .Until(() => GameDriver.Field<object>(TV.activeScreen, "currState").ToString() == "moveOn", "the CONTINUE prompt", 5)
+                .Until(() => GameDriver.Field<object>(GameDriver.TV.activeScreen, "currState").ToString() == "moveOn", "the CONTINUE prompt", 5)
                 .Press(Keys.A)
                 .Check(() => !AllPlay && GameManager.data.playersTurn == 1, "15 before the last turn of the round is not yet an all-play")
-                .Do(() => GameDriver.Call(Room, "GoBack", true))
+                .Do(() => GameDriver.Call(GameDriver.Room, "GoBack", true))
                 .Check(() => AllPlay && GameManager.data.playersTurn == 0, "after the last turn it is")
                 .Check(() => Animation("player1") == 4 && Animation("player2") == 4, "every avatar celebrates")
                 .Until(() => GameManager.audio.IsSoundPlaying("everyone_plays"), "Bill says everyone plays", 10)
-                .Check(() => OnTV == null || !GameDriver.Field<bool>(Room, "drawMyManager"), "no TV game before the suspense")
-                .Until(() => GameDriver.Field<bool>(Room, "drawMyManager") && OnTV.EndsWith("Instruct"), "the camera goes to the TV by itself", 15)
+                .Check(() => OnTV == null || !GameDriver.Field<bool>(GameDriver.Room, "drawMyManager"), "no GameDriver.TV game before the suspense")
+                .Until(() => GameDriver.Field<bool>(GameDriver.Room, "drawMyManager") && OnTV.EndsWith("Instruct"), "the camera goes to the GameDriver.TV by itself", 15)
                 .Check(() => GameManager.audio.IsSongPlaying("Firebrand"), "the Firebrand song")
                 .Wait(1)
-                .Check(() => GameDriver.Field<int>(GameDriver.Field<Sprite>(TV.activeScreen, "clock"), "frame") > 0, "the instructions' clock runs")
-                .Do(() => GameDriver.Field<Player>(Room, "player1").Score = 29)
+                .Check(() => GameDriver.Field<int>(GameDriver.Field<Sprite>(GameDriver.TV.activeScreen, "clock"), "frame") > 0, "the instructions' clock runs")
+                .Do(() => GameDriver.Field<Player>(GameDriver.Room, "player1").Score = 29)
                 .Do(() => GameManager.data.player1Score = 29)
-                .Check(() => { GameDriver.Set(Room, "allPlay", false); GameDriver.Call(Room, "CheckIfPassedAllplayInterval"); return !AllPlay; }, "15 starts an all-play once")
+                .Check(() => { GameDriver.Set(GameDriver.Room, "allPlay", false); GameDriver.Call(GameDriver.Room, "CheckIfPassedAllplayInterval"); return !AllPlay; }, "15 starts an all-play once")
                 .Do(() => GameManager.data.player1Score = 30)
-                .Check(() => { GameDriver.Call(Room, "CheckIfPassedAllplayInterval"); return AllPlay; }, "30 starts the next")
+                .Check(() => { GameDriver.Call(GameDriver.Room, "CheckIfPassedAllplayInterval"); return AllPlay; }, "30 starts the next")
                 .End();
         }
 
@@ -95,12 +91,12 @@ namespace BibleTriviaAE.Tests
         {
             ToBonusGame(game, driver, 0, "WhoAmI")
                 .PressButton(Buttons.A, PlayerIndex.Two)
-                .Check(() => GameDriver.Field<bool>(TV.activeScreen, "p2Chosen") && !GameDriver.Field<bool>(TV.activeScreen, "p1Chosen"), "a pad picks only for its own slot")
+                .Check(() => GameDriver.Field<bool>(GameDriver.TV.activeScreen, "p2Chosen") && !GameDriver.Field<bool>(GameDriver.TV.activeScreen, "p1Chosen"), "a pad picks only for its own slot")
                 .Press(() => Key(Answer("WhoAmI")))
                 .Check(() => GameManager.data.player1Score == 5, "a right pick before the clues scores 5")
-                .Check(() => GameDriver.Field<int>(TV.activeScreen, "player2Choice") == 0, "player two's pick stands")
-                .Until(() => GameDriver.Field<bool>(TV.activeScreen, "showCorrect"), "the right answer once everyone has picked", 5)
-                .Until(() => !GameDriver.Field<bool>(Room, "drawMyManager"), "back in the living room", 10)
+                .Check(() => GameDriver.Field<int>(GameDriver.TV.activeScreen, "player2Choice") == 0, "player two's pick stands")
+                .Until(() => GameDriver.Field<bool>(GameDriver.TV.activeScreen, "showCorrect"), "the right answer once everyone has picked", 5)
+                .Until(() => !GameDriver.Field<bool>(GameDriver.Room, "drawMyManager"), "back in the living room", 10)
                 .Check(() => GameManager.data.playersTurn == 0, "the same player's turn")
                 .End();
         }
@@ -116,9 +112,9 @@ namespace BibleTriviaAE.Tests
                 .Press(() => Key(Answer(screen)))
                 .Check(() => GameManager.data.player1Score == 2, "player one's right pick scores 2")
                 .Check(() => GameManager.data.player2Score == (Answer(screen) == 0 ? 17 : 15), "player two's pick scores only if right")
-                .Check(() => !GameDriver.Field<bool>(TV.activeScreen, "showCorrect"), "the right answer waits")
-                .Until(() => GameDriver.Field<bool>(TV.activeScreen, "showCorrect"), "the right answer after the wait", 5)
-                .Until(() => !GameDriver.Field<bool>(Room, "drawMyManager"), "back in the living room", 10)
+                .Check(() => !GameDriver.Field<bool>(GameDriver.TV.activeScreen, "showCorrect"), "the right answer waits")
+                .Until(() => GameDriver.Field<bool>(GameDriver.TV.activeScreen, "showCorrect"), "the right answer after the wait", 5)
+                .Until(() => !GameDriver.Field<bool>(GameDriver.Room, "drawMyManager"), "back in the living room", 10)
                 .Check(() => GameManager.data.playersTurn == 0 && !AllPlay, "the same player's turn, and normal turns go on")
                 .End();
         }

@@ -14,12 +14,6 @@ namespace BibleTriviaAE.Tests
     /// </summary>
     public class FrontEndTests
     {
-        static string Prompt(StarterGame game, int i)
-        {
-            List<SlideInControl> controls = GameDriver.Field<List<SlideInControl>>(game, "currentControls");
-            return controls.Count > i ? controls[i].myString : null;
-        }
-
         static int Selected(string screen)
         {
             return ((MenuScreen)GameDriver.Screen(screen)).selectedEntry;
@@ -39,11 +33,11 @@ namespace BibleTriviaAE.Tests
                 .UntilScreen("Cover")
                 .Check(() => GameManager.audio.IsSongPlaying("Funk Game Loop"), "the cover song plays")
                 .Check(() => StarterGame.TrialQueried && StarterGame.isTrial, "the trial is read after the intro")
-                .Until(() => Prompt(game, 0) == "START GAME", "the START GAME prompt")
+                .Until(() => GameDriver.Prompt(game, 0) == "START GAME", "the START GAME prompt")
                 .Press(Keys.A)
                 .UntilScreen("MainMenu")
                 .Check(() => GameManager.mainPlayer == GameManager.player1 && StarterGame.drawDots, "A makes player one the main player over the backdrop")
-                .Until(() => Prompt(game, 0) == "CONTINUE", "the CONTINUE prompt")
+                .Until(() => GameDriver.Prompt(game, 0) == "CONTINUE", "the CONTINUE prompt")
                 .End();
         }
 
@@ -105,9 +99,9 @@ namespace BibleTriviaAE.Tests
         internal static void BecomeAChristianTurnsFourPagesThenReturnsScript(StarterGame game, GameDriver driver)
         {
             ToMainMenu(driver).Press(Keys.Down).Press(Keys.A).UntilScreen("BecomeAChristian")
-                .Until(() => Prompt(game, 0) == "NEXT", "the NEXT prompt")
+                .Until(() => GameDriver.Prompt(game, 0) == "NEXT", "the NEXT prompt")
                 .Press(Keys.A).Press(Keys.A).Press(Keys.A)
-                .Until(() => Prompt(game, 0) == "CONTINUE", "CONTINUE on the last page")
+                .Until(() => GameDriver.Prompt(game, 0) == "CONTINUE", "CONTINUE on the last page")
                 .Check(() => GameDriver.Active == "BecomeAChristian", "three presses stay on the pages")
                 .Press(Keys.A).UntilScreen("MainMenu")
                 .End();
@@ -161,7 +155,7 @@ namespace BibleTriviaAE.Tests
         {
             List<SlideInControl> controls = null;
             driver.UntilScreen("Cover")
-                .Until(() => Prompt(game, 0) == "START GAME", "the START GAME prompt")
+                .Until(() => GameDriver.Prompt(game, 0) == "START GAME", "the START GAME prompt")
                 .Do(() =>
                 {
                     controls = GameDriver.Field<List<SlideInControl>>(game, "currentControls");
@@ -171,7 +165,7 @@ namespace BibleTriviaAE.Tests
                 .Do(() => game.ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", Vector2.Zero, Vector2.One)))
                 .Check(() => !controls[0].engaged, "a different prompt replaces it")
                 .Do(() => game.ChangeControls())
-                .Until(() => Prompt(game, 0) == null, "an empty request clears the prompts")
+                .Until(() => GameDriver.Prompt(game, 0) == null, "an empty request clears the prompts")
                 .End();
         }
 

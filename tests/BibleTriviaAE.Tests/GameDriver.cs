@@ -81,6 +81,22 @@ namespace BibleTriviaAE.Tests
 
         public static Screen Screen(string name) { return GameManager.screens.ScreenList[name]; }
 
+        public static LivingRoomScreen Room { get { return (LivingRoomScreen)Screen("Living Room"); } }
+
+        /// <summary>
+        /// The living room's screen manager for the games on the TV.
+        /// </summary>
+        public static ScreenManager TV { get { return Field<ScreenManager>(Room, "livingRoomScreenManager"); } }
+
+        /// <summary>
+        /// The label of the i-th button prompt on screen, or null.
+        /// </summary>
+        public static string Prompt(StarterGame game, int i)
+        {
+            List<SlideInControl> controls = Field<List<SlideInControl>>(game, "currentControls");
+            return controls.Count > i ? controls[i].myString : null;
+        }
+
         public GameDriver Until(Func<bool> condition, string what, double timeout = stepTimeout)
         {
             steps.Add(() =>

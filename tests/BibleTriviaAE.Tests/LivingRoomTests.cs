@@ -24,8 +24,6 @@ namespace BibleTriviaAE.Tests
             return ToChoosePlayers(driver).Press(Keys.A).UntilScreen("Living Room");
         }
 
-        static LivingRoomScreen Room { get { return (LivingRoomScreen)GameDriver.Screen("Living Room"); } }
-
         [Fact]
         public void AOnPlayerSelectionLoadsTheLivingRoom() { GameDriver.Play<LivingRoomTests>(); }
 
@@ -38,19 +36,11 @@ namespace BibleTriviaAE.Tests
                 .Until(() => GameDriver.Active == "Loading", "the loading screen")
                 .Check(() => GameManager.data.player2 == null && GameManager.data.playersTurn == 0 && GameManager.data.player1Score == 0, "unjoined slots cleared, first turn to slot one, scores reset")
                 .UntilScreen("Living Room")
-                .Check(() => Room.loaded, "the living room set up the game")
+                .Check(() => GameDriver.Room.loaded, "the living room set up the game")
                 .End();
         }
     
-        static string Prompt(StarterGame game, int i)
-        {
-            var controls = GameDriver.Field<System.Collections.Generic.List<SlideInControl>>(game, "currentControls");
-            return controls.Count > i ? controls[i].myString : null;
-        }
-
-        static ScreenManager TV { get { return GameDriver.Field<ScreenManager>(Room, "livingRoomScreenManager"); } }
-
-        static BTEACam Camera { get { return GameDriver.Field<BTEACam>(Room, "cam"); } }
+        static BTEACam Camera { get { return GameDriver.Field<BTEACam>(GameDriver.Room, "cam"); } }
 
         [Fact]
         public void PadsJoinAndRedrawAvatarsAndBLeaves() { GameDriver.Play<LivingRoomTests>(); }
@@ -80,17 +70,17 @@ namespace BibleTriviaAE.Tests
             ToLivingRoom(driver)
                 .Until(() => GameManager.audio.IsSoundPlaying("welcome_take1"), "Bill's welcome")
                 .Until(() => GameManager.audio.IsSoundPlaying("player1"), "Bill calls player one", 20)
-                .Until(() => Prompt(game, 0) == "CONTINUE" && Prompt(game, 1) == "MOVE", "the CONTINUE and MOVE prompts", 10)
+                .Until(() => GameDriver.Prompt(game, 0) == "CONTINUE" && GameDriver.Prompt(game, 1) == "MOVE", "the CONTINUE and MOVE prompts", 10)
                 .Until(() => Camera.currMode == Camera3D.CameraMode.player, "the player's camera")
                 .Press(Keys.A)
-                .Until(() => TV.activeScreen != null && TV.activeScreen.myName == "MainGame", "the question on the TV")
-                .Check(() => Camera.Position == new Vector3(-12.777f, 0.9f, -12.47f), "the camera is at the TV")
+                .Until(() => GameDriver.TV.activeScreen != null && GameDriver.TV.activeScreen.myName == "MainGame", "the question on the GameDriver.TV")
+                .Check(() => Camera.Position == new Vector3(-12.777f, 0.9f, -12.47f), "the camera is at the GameDriver.TV")
                 .End();
         }
 
         static Matrix ClockHand(string name)
         {
-            SynapseGaming.LightingSystem.Rendering.SceneObject hand = GameDriver.Field<SynapseGaming.LightingSystem.Rendering.SceneObject>(Room, name);
+            SynapseGaming.LightingSystem.Rendering.SceneObject hand = GameDriver.Field<SynapseGaming.LightingSystem.Rendering.SceneObject>(GameDriver.Room, name);
             return hand.World;
         }
 
@@ -103,18 +93,18 @@ namespace BibleTriviaAE.Tests
             ToChoosePlayers(driver)
                 .PressButton(Buttons.Start, PlayerIndex.Three)
                 .Press(Keys.A).UntilScreen("Living Room")
-                .Check(() => GameDriver.Field<SynapseGaming.LightingSystem.Core.SceneInterface>(Room, "sceneInterface").AvatarManager.Avatars.Count == 2, "both joined players sit on the couch")
+                .Check(() => GameDriver.Field<SynapseGaming.LightingSystem.Core.SceneInterface>(GameDriver.Room, "sceneInterface").AvatarManager.Avatars.Count == 2, "both joined players sit on the couch")
                 .Check(() => Math.Abs(ClockHand("hour").M22 - Math.Cos(-MathHelper.ToRadians((DateTime.Now.Hour + DateTime.Now.Minute / 60f) * 30) + MathHelper.ToRadians(90))) < 0.01, "the hour hand follows the time")
                 .Do(() => pendulum = ClockHand("pendulum"))
                 .Wait(0.5)
                 .Check(() => ClockHand("pendulum") != pendulum, "the pendulum swings")
-                .Check(() => ((SynapseGaming.LightingSystem.Effects.Forward.LightingEffect)GameDriver.Field<SynapseGaming.LightingSystem.Rendering.SceneObject>(GameDriver.Field<Bill>(Room, "bill"), "billboard").RenderableMeshes[0].Effect).DiffuseMapTexture != null, "Bill's picture is on his screen")
-                .Check(() => GameDriver.Field<int>(GameDriver.Field<Player>(Room, "player3"), "currAnimation") == 5, "the players clap at the intro")
-                .Until(() => GameDriver.Field<int>(GameDriver.Field<Player>(Room, "player1"), "currAnimation") == 4, "the first player celebrates on the turn", 20)
-                .Do(() => GameDriver.Call(Room, "ChangePlayer"))
-                .Check(() => GameManager.data.playersTurn == 2 && (bool)GameDriver.Call(Room, "LastPlayer"), "the turn passes to slot three, the last seated")
-                .Do(() => GameDriver.Call(Room, "ChangePlayer"))
-                .Check(() => GameManager.data.playersTurn == 0 && !(bool)GameDriver.Call(Room, "LastPlayer"), "the turn wraps to slot one, not the last")
+                .Check(() => ((SynapseGaming.LightingSystem.Effects.Forward.LightingEffect)GameDriver.Field<SynapseGaming.LightingSystem.Rendering.SceneObject>(GameDriver.Field<Bill>(GameDriver.Room, "bill"), "billboard").RenderableMeshes[0].Effect).DiffuseMapTexture != null, "Bill's picture is on his screen")
+                .Check(() => GameDriver.Field<int>(GameDriver.Field<Player>(GameDriver.Room, "player3"), "currAnimation") == 5, "the players clap at the intro")
+                .Until(() => GameDriver.Field<int>(GameDriver.Field<Player>(GameDriver.Room, "player1"), "currAnimation") == 4, "the first player celebrates on the turn", 20)
+                .Do(() => GameDriver.Call(GameDriver.Room, "ChangePlayer"))
+                .Check(() => GameManager.data.playersTurn == 2 && (bool)GameDriver.Call(GameDriver.Room, "LastPlayer"), "the turn passes to slot three, the last seated")
+                .Do(() => GameDriver.Call(GameDriver.Room, "ChangePlayer"))
+                .Check(() => GameManager.data.playersTurn == 0 && !(bool)GameDriver.Call(GameDriver.Room, "LastPlayer"), "the turn wraps to slot one, not the last")
                 .End();
         }
 
@@ -125,7 +115,7 @@ namespace BibleTriviaAE.Tests
         {
             string[] remarks = { "press_a", "hurry_up", "have_all_day", "particular_reason_waiting", "special_reason_waiting", "waiting_2nd_coming" };
             ToLivingRoom(driver)
-                .Until(() => Prompt(game, 1) == "MOVE", "the prompts", 30)
+                .Until(() => GameDriver.Prompt(game, 1) == "MOVE", "the prompts", 30)
                 .Wait(9)
                 .Check(() => !Array.Exists(remarks, GameManager.audio.IsSoundPlaying), "no remark before 10 seconds")
                 .Until(() => Array.Exists(remarks, GameManager.audio.IsSoundPlaying), "a remark", 2)
@@ -146,10 +136,10 @@ namespace BibleTriviaAE.Tests
                 .Check(() => GameManager.audio.IsSoundPlaying("welcome_take1"), "the room's sounds resume")
                 .Press(Keys.Back).UntilScreen("ExitMainMenu")
                 .Press(Keys.Left).Press(Keys.A).UntilScreen("MainMenu")
-                .Until(() => GameDriver.Field<Bill>(Room, "bill") == null, "the room is unloaded")
+                .Until(() => GameDriver.Field<Bill>(GameDriver.Room, "bill") == null, "the room is unloaded")
                 .Press(Keys.A).UntilScreen("ObjectofGame").Press(Keys.A).UntilScreen("Trial")
                 .Press(Keys.A).UntilScreen("ChoosePlayers").Press(Keys.A).UntilScreen("Living Room")
-                .Check(() => GameDriver.Field<Bill>(Room, "bill") != null, "the room is loaded again")
+                .Check(() => GameDriver.Field<Bill>(GameDriver.Room, "bill") != null, "the room is loaded again")
                 .End();
         }
     }

@@ -13,29 +13,21 @@ namespace BibleTriviaAE.Tests
     /// </summary>
     public class QuestionTests
     {
-        static LivingRoomScreen Room { get { return (LivingRoomScreen)GameDriver.Screen("Living Room"); } }
-
         static MainGameScreen Question
         {
-            get { return GameDriver.Field<ScreenManager>(Room, "livingRoomScreenManager").activeScreen as MainGameScreen; }
+            get { return GameDriver.TV.activeScreen as MainGameScreen; }
         }
 
         static T Of<T>(string field) { return GameDriver.Field<T>(Question, field); }
 
         static string State { get { return GameDriver.Field<object>(Question, "currState").ToString(); } }
 
-        static string Prompt(StarterGame game, int i)
-        {
-            List<SlideInControl> controls = GameDriver.Field<List<SlideInControl>>(game, "currentControls");
-            return controls.Count > i ? controls[i].myString : null;
-        }
-
         /// <summary>
         /// From the living room's prompts, A takes the camera to the question.
         /// </summary>
         internal static GameDriver ToQuestion(StarterGame game, GameDriver driver)
         {
-            return driver.Until(() => Prompt(game, 1) == "MOVE", "the living room's prompts", 40)
+            return driver.Until(() => GameDriver.Prompt(game, 1) == "MOVE", "the living room's prompts", 40)
                 .Press(Keys.A)
                 .Until(() => Question != null && State == "diff", "the question screen");
         }
@@ -55,7 +47,7 @@ namespace BibleTriviaAE.Tests
                 .Check(() => GameManager.audio.IsSoundPlaying("tick tock 2") && !GameManager.audio.IsSongPlaying("Funk Game Loop"), "the clock ticks and the song pauses")
                 .Until(() => Of<string>("result") == "Wrong", "time to run out", 32)
                 .Check(() => GameManager.audio.IsSoundPlaying("Times Up") && GameManager.data.player1Score == 0, "time up scores nothing")
-                .Until(() => Of<bool>("showCorrect") && Prompt(game, 0) == "CONTINUE", "the right answer and CONTINUE after the wait", 5)
+                .Until(() => Of<bool>("showCorrect") && GameDriver.Prompt(game, 0) == "CONTINUE", "the right answer and CONTINUE after the wait", 5)
                 .End();
         }
 
@@ -72,13 +64,13 @@ namespace BibleTriviaAE.Tests
                 .Press(Keys.X)
                 .Press(() => Key(Right))
                 .Check(() => Of<string>("result") == "Correct" && GameManager.data.player1Score == 3, "a right hard answer scores 3")
-                .Until(() => Prompt(game, 0) == "CONTINUE", "CONTINUE after the wait", 5)
+                .Until(() => GameDriver.Prompt(game, 0) == "CONTINUE", "CONTINUE after the wait", 5)
                 .Check(() => !Of<bool>("showCorrect"), "no reveal after a right answer")
                 .Press(Keys.A)
-                .Until(() => !GameDriver.Field<bool>(Room, "drawMyManager"), "back in the living room")
+                .Until(() => !GameDriver.Field<bool>(GameDriver.Room, "drawMyManager"), "back in the living room")
                 .Check(() => GameManager.data.playersTurn == 1, "the turn passes to player two")
                 .Until(() => GameManager.audio.IsSoundPlaying("player2"), "Bill calls player two", 15)
-                .Check(() => GameDriver.Field<int>(GameDriver.Field<Player>(Room, "player2"), "currAnimation") == 4, "player two stands")
+                .Check(() => GameDriver.Field<int>(GameDriver.Field<Player>(GameDriver.Room, "player2"), "currAnimation") == 4, "player two stands")
                 .End();
         }
 
@@ -93,7 +85,7 @@ namespace BibleTriviaAE.Tests
                 .Check(() => Of<string>("result") == "Wrong" && GameManager.data.player1Score == 0 && !Of<bool>("showCorrect"), "a wrong answer scores nothing, the right one waits")
                 .Until(() => Of<bool>("showCorrect"), "the right answer after the wait", 4)
                 .Press(Keys.A)
-                .Until(() => !GameDriver.Field<bool>(Room, "drawMyManager"), "back in the living room")
+                .Until(() => !GameDriver.Field<bool>(GameDriver.Room, "drawMyManager"), "back in the living room")
                 .Check(() => GameManager.data.playersTurn == 0, "a lone player keeps the turn")
                 .End();
         }

@@ -12,11 +12,9 @@ namespace BibleTriviaAE.Tests
     /// </summary>
     public class WinTests
     {
-        static LivingRoomScreen Room { get { return (LivingRoomScreen)GameDriver.Screen("Living Room"); } }
-
         static void SetScore(string player, int score)
         {
-            GameDriver.Field<Player>(Room, player).Score = score;
+            GameDriver.Field<Player>(GameDriver.Room, player).Score = score;
             typeof(GameData).GetField(player + "Score").SetValue(GameManager.data, score);
         }
 
@@ -45,7 +43,7 @@ namespace BibleTriviaAE.Tests
                 .Check(() => GameDriver.Active == "Living Room", "a win waits while the question is on the TV")
                 .Press(Keys.A)
                 .Press(() => QuestionTests.Key(QuestionTests.Right))
-                .Until(() => GameDriver.Field<object>(GameDriver.Field<ScreenManager>(Room, "livingRoomScreenManager").activeScreen, "currState").ToString() == "moveOn", "the CONTINUE prompt", 5)
+                .Until(() => GameDriver.Field<object>(GameDriver.TV.activeScreen, "currState").ToString() == "moveOn", "the CONTINUE prompt", 5)
                 .Press(Keys.A);
         }
 
@@ -55,8 +53,8 @@ namespace BibleTriviaAE.Tests
         internal static void ATieAtFiftyShowsTwoWinnersOnTheWinScreenScript(StarterGame game, GameDriver driver)
         {
             ToWin(game, driver, 49)
-                .Check(() => GameDriver.Field<int>(GameDriver.Field<Player>(Room, "player1"), "currAnimation") == 4 && GameDriver.Field<int>(GameDriver.Field<Player>(Room, "player2"), "currAnimation") == 4, "both winners celebrate")
-                .Check(() => GameDriver.Field<bool>(GameDriver.Field<Bill>(Room, "bill"), "wonGame"), "Bill's screen shows the winner background")
+                .Check(() => GameDriver.Field<int>(GameDriver.Field<Player>(GameDriver.Room, "player1"), "currAnimation") == 4 && GameDriver.Field<int>(GameDriver.Field<Player>(GameDriver.Room, "player2"), "currAnimation") == 4, "both winners celebrate")
+                .Check(() => GameDriver.Field<bool>(GameDriver.Field<Bill>(GameDriver.Room, "bill"), "wonGame"), "Bill's screen shows the winner background")
                 .Check(() => GameDriver.Active == "Living Room", "the Win screen waits for the living room")
                 .UntilScreen("Win")
                 .Check(() => GameManager.audio.IsSongPlaying("Win") && StarterGame.drawDots, "the Win song over the backdrop")
@@ -77,8 +75,8 @@ namespace BibleTriviaAE.Tests
                 .Press(Keys.A).UntilScreen("ChoosePlayers").PressButton(Buttons.Start, PlayerIndex.Three)
                 .Press(Keys.A).UntilScreen("Living Room")
                 .Check(() => GameManager.data.player2 == null && GameManager.data.playersTurn == 0, "only the joined slots, the turn at the lowest")
-                .Check(() => GameManager.data.player1Score == 0 && GameManager.data.player3Score == 0 && GameDriver.Field<Player>(Room, "player3").Score == 0, "scores at 0")
-                .Check(() => !GameDriver.Field<bool>(GameDriver.Field<Bill>(Room, "bill"), "wonGame"), "a fresh living room")
+                .Check(() => GameManager.data.player1Score == 0 && GameManager.data.player3Score == 0 && GameDriver.Field<Player>(GameDriver.Room, "player3").Score == 0, "scores at 0")
+                .Check(() => !GameDriver.Field<bool>(GameDriver.Field<Bill>(GameDriver.Room, "bill"), "wonGame"), "a fresh living room")
                 .Until(() => GameManager.audio.IsSoundPlaying("welcome_take1"), "Bill's welcome again")
                 .End();
         }
