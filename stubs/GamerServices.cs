@@ -3,7 +3,6 @@
 // marketplace sells nothing and an avatar renderer draws nothing.
 using System;
 using System.Runtime.CompilerServices;
-using System.Threading;
 
 [assembly: InternalsVisibleTo("BibleTriviaAE.Tests")]
 
@@ -116,24 +115,14 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public static IAsyncResult BeginGetFromGamer(Gamer gamer, AsyncCallback callback, object state)
         {
-            IAsyncResult result = new CompletedResult(state);
             if (callback != null)
-                callback(result);
-            return result;
+                callback(null);
+            return null;
         }
 
         public static AvatarDescription EndGetFromGamer(IAsyncResult result)
         {
             return new AvatarDescription(new byte[0]);
-        }
-
-        class CompletedResult : IAsyncResult
-        {
-            public CompletedResult(object state) { AsyncState = state; }
-            public object AsyncState { get; private set; }
-            public WaitHandle AsyncWaitHandle { get { return new ManualResetEvent(true); } }
-            public bool CompletedSynchronously { get { return true; } }
-            public bool IsCompleted { get { return true; } }
         }
     }
 

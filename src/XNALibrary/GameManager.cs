@@ -68,8 +68,6 @@ namespace XNALibrary
         protected override void LoadContent()
         {
             spriteBatch = new SpriteBatch(GraphicsDevice);
-            widthOfScreen = GraphicsDevice.PresentationParameters.BackBufferWidth;
-            heightOfScreen = GraphicsDevice.PresentationParameters.BackBufferHeight;
             base.LoadContent();
         }
 
