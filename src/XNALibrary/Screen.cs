@@ -166,9 +166,9 @@ namespace XNALibrary
     }
 
     /// <summary>
-    /// Loads another screen on a worker thread. While it loads, the game's own draw is suppressed
-    /// and this screen draws and presents each frame itself in DrawThreaded; when loading is done
-    /// it raises FinishedLoading on the main thread.
+    /// Loads another screen on a worker thread while the main loop goes on; each frame until it
+    /// is done this screen draws through DrawThreaded, and then it raises FinishedLoading on the
+    /// main thread.
     /// </summary>
     public class LoadingScreen : Screen
     {
@@ -177,7 +177,6 @@ namespace XNALibrary
 
         volatile bool loading;
         volatile bool finished;
-        PrimitiveBatch primitiveBatch = new PrimitiveBatch();
 
         public LoadingScreen(ScreenManager screenMan)
             : base(screenMan)
@@ -209,13 +208,15 @@ namespace XNALibrary
                 if (FinishedLoading != null)
                     FinishedLoading(this, EventArgs.Empty);
             }
-            else if (loading)
-            {
-                GameManager.game.SuppressDraw();
-                GameManager.graphics.GraphicsDevice.Clear(Color.Black);
-                DrawThreaded(GameManager.spriteBatch, primitiveBatch, gameTime);
-            }
             base.Update(gameTime);
+        }
+
+        public override void Draw(SpriteBatch spriteBatch, PrimitiveBatch primBatch, GameTime gameTime)
+        {
+            if (loading)
+                DrawThreaded(spriteBatch, primBatch, gameTime);
+            else
+                base.Draw(spriteBatch, primBatch, gameTime);
         }
 
         public virtual void DrawThreaded(SpriteBatch spriteBatch, PrimitiveBatch primitiveBatch, GameTime gameTime)

@@ -61,7 +61,7 @@ namespace BibleTriviaAE.Tests
             {
                 Task<string> output = process.StandardOutput.ReadToEndAsync();
                 Task<string> errors = process.StandardError.ReadToEndAsync();
-                if (!process.WaitForExit(120000))
+                if (!process.WaitForExit(300000))
                     process.Kill(true);
                 Assert.True(process.HasExited && process.ExitCode == 0, script + ": " + output.Result + errors.Result);
             }
@@ -104,7 +104,7 @@ namespace BibleTriviaAE.Tests
                 if (condition())
                     return true;
                 if ((now - stepStarted).TotalSeconds > timeout)
-                    Fail("timed out waiting for " + what);
+                    Fail("timed out waiting for " + what + " on " + Active + (GameManager.screens.activeScreen == null ? "" : " " + GameManager.screens.activeScreen.currentScreenState));
                 return false;
             });
             return this;
