@@ -168,11 +168,8 @@ namespace SynapseGaming.LightingSystem.Rendering
         public UpdateType UpdateType { get; set; }
         public ObjectVisibility Visibility { get; set; }
         public Matrix World { get; set; }
-        public IAvatarAnimation Animation { get; private set; }
-
         public void ApplyAnimation(IAvatarAnimation animation)
         {
-            Animation = animation;
         }
     }
 
