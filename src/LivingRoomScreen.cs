@@ -220,6 +220,7 @@ namespace Bible_Trivia_AE
                 introTime = TimeSpan.FromSeconds(15);
                 avatarAnimTimer = TimeSpan.FromSeconds(7);
                 win = false;
+                currAPInterval = allPlayIntervals.fifteen;
                 
                 (GameManager.game as StarterGame).ChangeControls(new SlideInControl[0]);
 
@@ -691,8 +692,9 @@ namespace Bible_Trivia_AE
         }
         /// <summary>
         /// Turns on the nested screen manager. A normal turn always loads a fresh MainGame.
-        /// All-play picks one of four instruction screens at random, and each is replaced with a
-        /// new instance so nothing is carried over from an earlier round.
+        /// All-play picks one of four bonus games at random, and the game and its instruction
+        /// screen are each replaced with a new instance so nothing is carried over from an earlier
+        /// round.
         /// </summary>
         private void ChooseTVGame()
         {
@@ -710,24 +712,28 @@ namespace Bible_Trivia_AE
                 switch (rand.Next(4))
                 {
                     case 0:
+                        livingRoomScreenManager.ReplaceScreen("WhoAmI", "WhoAmI", new WhoAmIScreen(livingRoomScreenManager));
                         livingRoomScreenManager.ReplaceScreen("WhoAmIInstruct", "WhoAmIInstruct", new WhoAmIInstructScreen(livingRoomScreenManager));
                         livingRoomScreenManager.TransitionOn("WhoAmIInstruct");
                         livingRoomScreenManager.LoadScreen("WhoAmIInstruct");
                         (GameManager.game as StarterGame).ChangeControls(new SlideInControl[0]);
                         break;
                     case 1:
+                        livingRoomScreenManager.ReplaceScreen("WhosMissing", "WhosMissing", new WhosMissingScreen(livingRoomScreenManager));
                         livingRoomScreenManager.ReplaceScreen("WhosMissingInstruct", "WhosMissingInstruct", new WhosMissingInstructScreen(livingRoomScreenManager));
                         livingRoomScreenManager.TransitionOn("WhosMissingInstruct");
                         livingRoomScreenManager.LoadScreen("WhosMissingInstruct");
                         (GameManager.game as StarterGame).ChangeControls(new SlideInControl[0]);
                         break;
                     case 2:
+                        livingRoomScreenManager.ReplaceScreen("Verse", "Verse", new FinishtheVerseScreen(livingRoomScreenManager));
                         livingRoomScreenManager.ReplaceScreen("VerseInstruct", "VerseInstruct", new FinishtheVerseInstructScreen(livingRoomScreenManager));
                         livingRoomScreenManager.TransitionOn("VerseInstruct");
                         livingRoomScreenManager.LoadScreen("VerseInstruct");
                         (GameManager.game as StarterGame).ChangeControls(new SlideInControl[0]);
                         break;
                     case 3:
+                        livingRoomScreenManager.ReplaceScreen("NameIt", "NameIt", new NameItScreen(livingRoomScreenManager));
                         livingRoomScreenManager.ReplaceScreen("NameItInstruct", "NameItInstruct", new NameItInstructScreen(livingRoomScreenManager));
                         livingRoomScreenManager.TransitionOn("NameItInstruct");
                         livingRoomScreenManager.LoadScreen("NameItInstruct");
@@ -852,7 +858,7 @@ namespace Bible_Trivia_AE
             }
         }
         /// <summary>
-        /// Each all-play threshold fires at most once and in order: 15, then 30, then 45, then
+        /// Each all-play threshold fires at most once a game and in order: 15, then 30, then 45, then
         /// noMore, which matches no case and disables the check. Only one interval advances per
         /// call, so a jump from 10 to 32 triggers the 15 all-play now and the 30 one at a later
         /// check.

@@ -98,6 +98,10 @@ namespace BibleTriviaAE.Tests
                 .Until(() => GameDriver.Field<bool>(GameDriver.TV.activeScreen, "showCorrect"), "the right answer once everyone has picked", 5)
                 .Until(() => !GameDriver.Field<bool>(GameDriver.Room, "drawMyManager"), "back in the living room", 10)
                 .Check(() => GameManager.data.playersTurn == 0, "the same player's turn")
+                .Do(() => GameDriver.Set(GameDriver.Room, "allPlay", true))
+                .Until(() => OnTV == "WhoAmIInstruct", "Who Am I picked again", 25)
+                .Until(() => OnTV == "WhoAmI", "the second Who Am I", 15)
+                .Check(() => GameDriver.Field<object>(GameDriver.TV.activeScreen, "currState").ToString() == "playing", "a bonus game picked again plays a fresh round")
                 .End();
         }
     

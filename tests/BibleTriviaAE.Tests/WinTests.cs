@@ -70,6 +70,7 @@ namespace BibleTriviaAE.Tests
             ToWin(game, driver, 0)
                 .UntilScreen("Win")
                 .Check(() => Plays("player1", false) && Plays("player2", true), "the loser cries, the winner cheers")
+                .Do(() => { for (int i = 0; i < 3; i++) GameDriver.Call(GameDriver.Room, "CheckIfPassedAllplayInterval"); GameDriver.Set(GameDriver.Room, "allPlay", false); })
                 .Press(Keys.A).UntilScreen("MainMenu")
                 .Press(Keys.A).UntilScreen("ObjectofGame").Press(Keys.A).UntilScreen("Trial")
                 .Press(Keys.A).UntilScreen("ChoosePlayers").PressButton(Buttons.Start, PlayerIndex.Three)
@@ -78,6 +79,8 @@ namespace BibleTriviaAE.Tests
                 .Check(() => GameManager.data.player1Score == 0 && GameManager.data.player3Score == 0 && GameDriver.Field<Player>(GameDriver.Room, "player3").Score == 0, "scores at 0")
                 .Check(() => !GameDriver.Field<bool>(GameDriver.Field<Bill>(GameDriver.Room, "bill"), "wonGame"), "a fresh living room")
                 .Until(() => GameManager.audio.IsSoundPlaying("welcome_take1"), "Bill's welcome again")
+                .Do(() => GameManager.data.player1Score = 15)
+                .Check(() => { GameDriver.Call(GameDriver.Room, "CheckIfPassedAllplayInterval"); return GameDriver.Field<bool>(GameDriver.Room, "allPlay"); }, "a new game's first all-play comes at 15 again")
                 .End();
         }
     }
