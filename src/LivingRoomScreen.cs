@@ -221,6 +221,7 @@ namespace Bible_Trivia_AE
                 avatarAnimTimer = TimeSpan.FromSeconds(7);
                 win = false;
                 currAPInterval = allPlayIntervals.fifteen;
+                allPlay = false;
                 
                 (GameManager.game as StarterGame).ChangeControls(new SlideInControl[0]);
 
