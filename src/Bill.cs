@@ -310,11 +310,13 @@ namespace Bible_Trivia_AE
         }
 
         /// <summary>
-        /// Releases the animation players
+        /// Releases the animation players and the render targets
         /// </summary>
         /// <param name="content"></param>
         public void UnloadContent(ContentManager content)
         {
+            avatarTarget.Dispose();
+            boxTarget.Dispose();
             everyonePlays = null;
             player1 = null;
             player2 = null;

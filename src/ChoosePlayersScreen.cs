@@ -35,14 +35,15 @@ namespace Bible_Trivia_AE
         public ChoosePlayersScreen(ScreenManager screenMan)
             : base(screenMan)
         {
-            // Sign-in events are subscribed for the life of the screen object. They are detached
-            // only when leaving, either back to the menu or on to loading.
-            SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
-            SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(SignedInGamer_SignedOut);
         }
 
         public override void SwappedHandler()
         {
+            // Sign-in events are subscribed each time the screen is swapped in. They are detached
+            // when leaving, either back to the menu or on to loading.
+            SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
+            SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(SignedInGamer_SignedOut);
+
             // Every slot uses the same standing pose. The animation is drawn each frame but never
             // advanced here, so the portrait stays static.
             player1Anim = new AvatarAnimation(AvatarAnimationPreset.Stand0);

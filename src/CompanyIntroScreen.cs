@@ -90,10 +90,9 @@ namespace Bible_Trivia_AE
 				hasLooped = true;
 			}
 
-			// Also true on the first Active frame before Play takes effect. If the state still reads
-			// Stopped, the screen is swapped before the video has shown.
+			//once the video has played and stopped, it is finished
 			if (currentScreenState == ScreenState.Active &&
-				player.State == MediaState.Stopped)
+				player.State == MediaState.Stopped && hasLooped)
 			{
 				//go to next screen (main menu)
 				GameManager.screens.SwapScreen("CompanyIntro", "Cover", "CompanyIntro");

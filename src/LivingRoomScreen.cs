@@ -292,9 +292,9 @@ namespace Bible_Trivia_AE
             base.SwappedHandler();
         }
         /// <summary>
-        /// Clears the SunBurn scene and drops the players and Bill, then unloads every asset from
-        /// this screen's content manager. LoadContent and SwappedHandler must run again before
-        /// Update or Draw.
+        /// Clears the SunBurn scene, releases the avatar targets and drops the players and Bill,
+        /// then unloads every asset from this screen's content manager. LoadContent and
+        /// SwappedHandler must run again before Update or Draw.
         /// </summary>
         public override void UnloadContent()
         {
@@ -309,6 +309,10 @@ namespace Bible_Trivia_AE
             player3 = null;
             player4 = null;
             
+            avatarTarget1.Dispose();
+            avatarTarget2.Dispose();
+            avatarTarget3.Dispose();
+            avatarTarget4.Dispose();
             bill.UnloadContent(content);
             bill = null;
             content.Unload();
@@ -984,7 +988,7 @@ namespace Bible_Trivia_AE
                     renderer2.World = world;
                     renderer2.View = view;
                     renderer2.Projection = projection;
-                    renderer2.Draw(player1Anim);
+                    renderer2.Draw(player2Anim);
                     GameManager.graphics.GraphicsDevice.SetRenderTarget(null);
                 }
                 if (GameManager.data.player3 != null)
@@ -994,7 +998,7 @@ namespace Bible_Trivia_AE
                     renderer3.World = world;
                     renderer3.View = view;
                     renderer3.Projection = projection;
-                    renderer3.Draw(player1Anim);
+                    renderer3.Draw(player3Anim);
                     GameManager.graphics.GraphicsDevice.SetRenderTarget(null);
                 }
                 if (GameManager.data.player4 != null)
@@ -1004,7 +1008,7 @@ namespace Bible_Trivia_AE
                     renderer4.World = world;
                     renderer4.View = view;
                     renderer4.Projection = projection;
-                    renderer4.Draw(player1Anim);
+                    renderer4.Draw(player4Anim);
                     GameManager.graphics.GraphicsDevice.SetRenderTarget(null);
                 }
             }

@@ -364,7 +364,7 @@ namespace Bible_Trivia_AE
 
             // Content has to be reloaded here because the sprites were just replaced with new,
             // unloaded instances. This also resets the clue opacities to 0.
-            LoadContent(content);
+            LoadContent();
             // The ticking sound runs until every player has picked or the play timer runs out.
             // Both paths stop it.
             GameManager.audio.PlaySound("tick tock 2");

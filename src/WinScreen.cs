@@ -137,7 +137,8 @@ namespace Bible_Trivia_AE
             
             #region Screen
             // A renderer is created only for players present in the game data. Draw and Update
-            // check for null before using any renderer.
+            // check for null before using any renderer, so the last game's players are cleared.
+            player1 = player2 = player3 = player4 = null;
             if (GameManager.data.player1 != null)
             {
                 player1 = GameManager.data.player1;

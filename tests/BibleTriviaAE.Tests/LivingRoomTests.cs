@@ -137,6 +137,7 @@ namespace BibleTriviaAE.Tests
                 .Press(Keys.Back).UntilScreen("ExitMainMenu")
                 .Press(Keys.Left).Press(Keys.A).UntilScreen("MainMenu")
                 .Until(() => GameDriver.Field<Bill>(GameDriver.Room, "bill") == null, "the room is unloaded")
+                .Check(() => GameDriver.Field<Microsoft.Xna.Framework.Graphics.RenderTarget2D>(GameDriver.Room, "avatarTarget4").IsDisposed, "its avatar targets are released")
                 .Press(Keys.A).UntilScreen("ObjectofGame").Press(Keys.A).UntilScreen("Trial")
                 .Press(Keys.A).UntilScreen("ChoosePlayers").Press(Keys.A).UntilScreen("Living Room")
                 .Check(() => GameDriver.Field<Bill>(GameDriver.Room, "bill") != null, "the room is loaded again")

@@ -82,6 +82,8 @@ namespace BibleTriviaAE.Tests
                 .Until(() => GameManager.audio.IsSoundPlaying("welcome_take1"), "Bill's welcome again")
                 .Do(() => GameManager.data.player1Score = 15)
                 .Check(() => { GameDriver.Call(GameDriver.Room, "CheckIfPassedAllplayInterval"); return GameDriver.Field<bool>(GameDriver.Room, "allPlay"); }, "a new game's first all-play comes at 15 again")
+                .Do(() => GameDriver.Call(GameDriver.Screen("Win"), "SwappedHandler"))
+                .Check(() => GameDriver.Field<AvatarDescription>(GameDriver.Screen("Win"), "player2") == null, "the Win screen shows no player of the last game who left")
                 .End();
         }
     }
