@@ -292,9 +292,9 @@ namespace Bible_Trivia_AE
             base.SwappedHandler();
         }
         /// <summary>
-        /// Clears the SunBurn scene, releases the avatar targets and drops the players and Bill,
-        /// then unloads every asset from this screen's content manager. LoadContent and
-        /// SwappedHandler must run again before Update or Draw.
+        /// Clears the SunBurn scene and drops the players and Bill, then unloads every asset from
+        /// this screen's content manager. LoadContent and SwappedHandler must run again before
+        /// Update or Draw. The avatar targets are released too; LoadContent makes them again.
         /// </summary>
         public override void UnloadContent()
         {
