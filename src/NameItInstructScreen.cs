@@ -1,21 +1,26 @@
+using System;
+using XNALibrary;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace Bible_Trivia_AE
 {
     /// <summary>
     /// Shows the name-it instructions with an animated clock, then after about 11 seconds swaps
     /// itself for the "NameIt" screen.
     /// </summary>
-    public class NameItInstructScreen : XNALibrary.Screen
+    public class NameItInstructScreen : Screen
     {
-        XNALibrary.Sprite background = new XNALibrary.Sprite("Bonus Round//Name This//background");
-        XNALibrary.Sprite clock = new XNALibrary.Sprite("Bonus Round//Clock//clock", 4, 10, 140, 140, 37, 37f);
+        Sprite background = new Sprite("Bonus Round//Name This//background");
+        Sprite clock = new Sprite("Bonus Round//Clock//clock", 4, 10, 140, 140, 37, 37f);
 
         /// <summary>
         /// 11 rather than 10 so the count shown starts at 10 for a full second, as Seconds drops
         /// the fraction (10.99 shows as 10).
         /// </summary>
-        System.TimeSpan timeLeft = System.TimeSpan.FromSeconds(11);
+        TimeSpan timeLeft = TimeSpan.FromSeconds(11);
 
-        public NameItInstructScreen(XNALibrary.ScreenManager screenMan)
+        public NameItInstructScreen(ScreenManager screenMan)
             : base(screenMan)
         {
             currentScreenState = ScreenState.TransitionOn;
@@ -59,7 +64,7 @@ namespace Bible_Trivia_AE
             base.HandleInput();
         }
 
-        public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
+        public override void Update(GameTime gameTime)
         {
             HandleInput();
 
@@ -68,9 +73,9 @@ namespace Bible_Trivia_AE
             timeLeft -= gameTime.ElapsedGameTime;
             // The swap is tried only when Active, so a timeout during the slide in waits until the
             // screen is fully shown; timeLeft stays clamped at 0 meanwhile.
-            if (timeLeft <= System.TimeSpan.Zero)
+            if (timeLeft <= TimeSpan.Zero)
             {
-                timeLeft = System.TimeSpan.Zero;
+                timeLeft = TimeSpan.Zero;
 
                 if (currentScreenState == ScreenState.Active)
                 {
@@ -78,24 +83,24 @@ namespace Bible_Trivia_AE
                     // happen only once.
                     screenManager.SwapReplace(myName, "NameIt");
                     screenManager.LoadScreen("NameIt");
-                    XNALibrary.GameManager.audio.PlaySound("Net Swish");
+                    GameManager.audio.PlaySound("Net Swish");
                 }
             }
 
             base.Update(gameTime);
         }
 
-        public override void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, XNALibrary.PrimitiveBatch primBatch)
+        public override void Draw(SpriteBatch spriteBatch, PrimitiveBatch primBatch)
         {
             spriteBatch.Begin();
 
             // Slides in from above (y -360) to the centre and out downward (y 1080); the clock and
             // count are drawn relative to this so they move with it.
-            Microsoft.Xna.Framework.Vector2 backgroundPos = XNALibrary.TransitionEffect.slideInAndOut(new Microsoft.Xna.Framework.Vector2(640, -360), new Microsoft.Xna.Framework.Vector2(640, 360), new Microsoft.Xna.Framework.Vector2(640, 360), new Microsoft.Xna.Framework.Vector2(640, 1080), transitionPosition, currentScreenState);
+            Vector2 backgroundPos = TransitionEffect.slideInAndOut(new Vector2(640, -360), new Vector2(640, 360), new Vector2(640, 360), new Vector2(640, 1080), transitionPosition, currentScreenState);
 
-            background.Draw(spriteBatch, backgroundPos, Microsoft.Xna.Framework.Color.White);
-            clock.Draw(spriteBatch, backgroundPos + new Microsoft.Xna.Framework.Vector2(0, 34), Microsoft.Xna.Framework.Color.White);
-            XNALibrary.GameManager.gameText["Main"].Draw(timeLeft.Seconds.ToString(), backgroundPos + new Microsoft.Xna.Framework.Vector2(0, 34), Microsoft.Xna.Framework.Color.White);
+            background.Draw(spriteBatch, backgroundPos, Color.White);
+            clock.Draw(spriteBatch, backgroundPos + new Vector2(0, 34), Color.White);
+            GameManager.gameText["Main"].Draw(timeLeft.Seconds.ToString(), backgroundPos + new Vector2(0, 34), Color.White);
 
             spriteBatch.End();
             base.Draw(spriteBatch, primBatch);

@@ -1,3 +1,9 @@
+using System;
+using XNALibrary;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
 namespace Bible_Trivia_AE
 {
     /// <summary>
@@ -5,9 +11,9 @@ namespace Bible_Trivia_AE
     /// locks in one of three answers (A, B, X) for 2 points if right, then a 3 second pause, the
     /// highlight of the right answer for 5 seconds, and a return to the living room screen.
     /// </summary>
-    public class WhosMissingScreen : XNALibrary.Screen
+    public class WhosMissingScreen : Screen
     {
-        private XNALibrary.Sprite background;
+        private Sprite background;
 
         /// <summary>
         /// Choice index per player: 0, 1 and 2 match the A, B and X buttons and the three answer
@@ -28,17 +34,17 @@ namespace Bible_Trivia_AE
         bool p3Chosen = false;
         bool p4Chosen = false;
 
-        XNALibrary.VibrationTimer vib1;
-        XNALibrary.VibrationTimer vib2;
-        XNALibrary.VibrationTimer vib3;
-        XNALibrary.VibrationTimer vib4;
+        VibrationTimer vib1;
+        VibrationTimer vib2;
+        VibrationTimer vib3;
+        VibrationTimer vib4;
 
-        XNALibrary.Sprite adam = new XNALibrary.Sprite("Bonus Round//Who's missing//Adam and Eve");
-        XNALibrary.Sprite daniel = new XNALibrary.Sprite("Bonus Round//Who's missing//Daniel");
-        XNALibrary.Sprite david = new XNALibrary.Sprite("Bonus Round//Who's missing//David");
-        XNALibrary.Sprite jonah = new XNALibrary.Sprite("Bonus Round//Who's missing//Jonah");
-        XNALibrary.Sprite moses = new XNALibrary.Sprite("Bonus Round//Who's missing//Moses");
-        XNALibrary.Sprite noah = new XNALibrary.Sprite("Bonus Round//Who's missing//Noah");
+        Sprite adam = new Sprite("Bonus Round//Who's missing//Adam and Eve");
+        Sprite daniel = new Sprite("Bonus Round//Who's missing//Daniel");
+        Sprite david = new Sprite("Bonus Round//Who's missing//David");
+        Sprite jonah = new Sprite("Bonus Round//Who's missing//Jonah");
+        Sprite moses = new Sprite("Bonus Round//Who's missing//Moses");
+        Sprite noah = new Sprite("Bonus Round//Who's missing//Noah");
 
         /// <summary>
         /// Index 0 to 2 of the right answer for the current scene, set in SwappedHandler to match
@@ -48,16 +54,16 @@ namespace Bible_Trivia_AE
         bool showChoices = false;
 
         bool showCorrect = false;
-        XNALibrary.Sprite highlight = new XNALibrary.Sprite("Bonus Round//Bonus round highlight");
+        Sprite highlight = new Sprite("Bonus Round//Bonus round highlight");
 
-        System.Random rand = new System.Random();
+        Random rand = new Random();
         /// <summary>
         /// Timers only count down and are never reset in this class, so a second round on the same
         /// instance starts with them already at zero and ends at once.
         /// </summary>
-        System.TimeSpan playTimer = System.TimeSpan.FromSeconds(30);
-        System.TimeSpan correctChoiceSuspense = System.TimeSpan.FromSeconds(3);
-        System.TimeSpan showAnswersTimer = System.TimeSpan.FromSeconds(5);
+        TimeSpan playTimer = TimeSpan.FromSeconds(30);
+        TimeSpan correctChoiceSuspense = TimeSpan.FromSeconds(3);
+        TimeSpan showAnswersTimer = TimeSpan.FromSeconds(5);
 
         /// <summary>
         /// Runs one way only: playing, then correct (pause before the reveal), then moveOn (reveal
@@ -66,17 +72,17 @@ namespace Bible_Trivia_AE
         private enum GameState { playing, correct, moveOn };
         GameState currState = GameState.playing;
 
-        public WhosMissingScreen(XNALibrary.ScreenManager screenMan)
+        public WhosMissingScreen(ScreenManager screenMan)
             : base(screenMan)
         {
             currentScreenState = ScreenState.TransitionOn;
-            transitionOnTime = System.TimeSpan.FromSeconds(1.5);
-            transitionOffTime = System.TimeSpan.FromSeconds(0);
+            transitionOnTime = TimeSpan.FromSeconds(1.5);
+            transitionOffTime = TimeSpan.FromSeconds(0);
 
-            vib1 = new XNALibrary.VibrationTimer(XNALibrary.GameManager.player1.Index);
-            vib2 = new XNALibrary.VibrationTimer(XNALibrary.GameManager.player2.Index);
-            vib3 = new XNALibrary.VibrationTimer(XNALibrary.GameManager.player3.Index);
-            vib4 = new XNALibrary.VibrationTimer(XNALibrary.GameManager.player4.Index);
+            vib1 = new VibrationTimer(GameManager.player1.Index);
+            vib2 = new VibrationTimer(GameManager.player2.Index);
+            vib3 = new VibrationTimer(GameManager.player3.Index);
+            vib4 = new VibrationTimer(GameManager.player4.Index);
         }
 
         public override void Initialize()
@@ -120,7 +126,7 @@ namespace Bible_Trivia_AE
 
             // Ticking runs for the whole answer phase; it is stopped either when all players have
             // answered or when time runs out.
-            XNALibrary.GameManager.audio.PlaySound("tick tock 2");
+            GameManager.audio.PlaySound("tick tock 2");
 
             base.SwappedHandler();
         }
@@ -132,146 +138,146 @@ namespace Bible_Trivia_AE
             {
                 // A player slot that is null in the game data is not playing, so its input is
                 // ignored and it is not waited on.
-                if (XNALibrary.GameManager.data.player1 != null && !p1Chosen)
+                if (GameManager.data.player1 != null && !p1Chosen)
                 {
                     // Keys A, B and X are shared by all players, so one key press answers for
                     // every present player who has not yet chosen in that frame.
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.A) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player1.Index, Microsoft.Xna.Framework.Input.Buttons.A))
+                    if (GameManager.input.KeyPressed(Keys.A) ||
+                        GameManager.input.ButtonPressed(GameManager.player1.Index, Buttons.A))
                     {
-                        vib1.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib1.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player1Choice = 0;
                         p1Chosen = true;
                         // Points go to the living room board at once on the press, with player
                         // index 0 to 3 and 2 points; a wrong answer adds nothing.
                         if (correctAnswer == player1Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(0, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(0, 2);
                     }
                     // These checks are not else-if, so a press of two buttons in one frame runs
                     // both; the later one wins the stored choice and both may score if either is
                     // right.
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.B) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player1.Index, Microsoft.Xna.Framework.Input.Buttons.B))
+                    if (GameManager.input.KeyPressed(Keys.B) ||
+                        GameManager.input.ButtonPressed(GameManager.player1.Index, Buttons.B))
                     {
-                        vib1.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib1.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player1Choice = 1;
                         p1Chosen = true;
                         if (correctAnswer == player1Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(0, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(0, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.X) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player1.Index, Microsoft.Xna.Framework.Input.Buttons.X))
+                    if (GameManager.input.KeyPressed(Keys.X) ||
+                        GameManager.input.ButtonPressed(GameManager.player1.Index, Buttons.X))
                     {
-                        vib1.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib1.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player1Choice = 2;
                         p1Chosen = true;
                         if (correctAnswer == player1Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(0, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(0, 2);
                     }
                 }
 
-                if (XNALibrary.GameManager.data.player2 != null && !p2Chosen)
+                if (GameManager.data.player2 != null && !p2Chosen)
                 {
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.A) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player2.Index, Microsoft.Xna.Framework.Input.Buttons.A))
+                    if (GameManager.input.KeyPressed(Keys.A) ||
+                        GameManager.input.ButtonPressed(GameManager.player2.Index, Buttons.A))
                     {
-                        vib2.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib2.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player2Choice = 0;
                         p2Chosen = true;
                         if (correctAnswer == player2Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(1, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(1, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.B) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player2.Index, Microsoft.Xna.Framework.Input.Buttons.B))
+                    if (GameManager.input.KeyPressed(Keys.B) ||
+                        GameManager.input.ButtonPressed(GameManager.player2.Index, Buttons.B))
                     {
-                        vib2.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib2.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player2Choice = 1;
                         p2Chosen = true;
                         if (correctAnswer == player2Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(1, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(1, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.X) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player2.Index, Microsoft.Xna.Framework.Input.Buttons.X))
+                    if (GameManager.input.KeyPressed(Keys.X) ||
+                        GameManager.input.ButtonPressed(GameManager.player2.Index, Buttons.X))
                     {
-                        vib2.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib2.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player2Choice = 2;
                         p2Chosen = true;
                         if (correctAnswer == player2Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(1, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(1, 2);
                     }
                 }
 
-                if (XNALibrary.GameManager.data.player3 != null && !p3Chosen)
+                if (GameManager.data.player3 != null && !p3Chosen)
                 {
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.A) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player3.Index, Microsoft.Xna.Framework.Input.Buttons.A))
+                    if (GameManager.input.KeyPressed(Keys.A) ||
+                        GameManager.input.ButtonPressed(GameManager.player3.Index, Buttons.A))
                     {
-                        vib3.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib3.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player3Choice = 0;
                         p3Chosen = true;
                         if (correctAnswer == player3Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(2, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(2, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.B) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player3.Index, Microsoft.Xna.Framework.Input.Buttons.B))
+                    if (GameManager.input.KeyPressed(Keys.B) ||
+                        GameManager.input.ButtonPressed(GameManager.player3.Index, Buttons.B))
                     {
-                        vib3.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib3.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player3Choice = 1;
                         p3Chosen = true;
                         if (correctAnswer == player3Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(2, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(2, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.X) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player3.Index, Microsoft.Xna.Framework.Input.Buttons.X))
+                    if (GameManager.input.KeyPressed(Keys.X) ||
+                        GameManager.input.ButtonPressed(GameManager.player3.Index, Buttons.X))
                     {
-                        vib3.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib3.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player3Choice = 2;
                         p3Chosen = true;
                         if (correctAnswer == player3Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(2, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(2, 2);
                     }
                 }
 
-                if (XNALibrary.GameManager.data.player4 != null && !p4Chosen)
+                if (GameManager.data.player4 != null && !p4Chosen)
                 {
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.A) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player4.Index, Microsoft.Xna.Framework.Input.Buttons.A))
+                    if (GameManager.input.KeyPressed(Keys.A) ||
+                        GameManager.input.ButtonPressed(GameManager.player4.Index, Buttons.A))
                     {
-                        vib4.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib4.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player4Choice = 0;
                         p4Chosen = true;
                         if (correctAnswer == player4Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(3, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(3, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.B) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player4.Index, Microsoft.Xna.Framework.Input.Buttons.B))
+                    if (GameManager.input.KeyPressed(Keys.B) ||
+                        GameManager.input.ButtonPressed(GameManager.player4.Index, Buttons.B))
                     {
-                        vib4.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib4.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player4Choice = 1;
                         p4Chosen = true;
                         if (correctAnswer == player4Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(3, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(3, 2);
                     }
-                    if (XNALibrary.GameManager.input.KeyPressed(Microsoft.Xna.Framework.Input.Keys.X) ||
-                        XNALibrary.GameManager.input.ButtonPressed(XNALibrary.GameManager.player4.Index, Microsoft.Xna.Framework.Input.Buttons.X))
+                    if (GameManager.input.KeyPressed(Keys.X) ||
+                        GameManager.input.ButtonPressed(GameManager.player4.Index, Buttons.X))
                     {
-                        vib4.Vibrate(1f, 1f, System.TimeSpan.FromSeconds(0.5));
-                        XNALibrary.GameManager.audio.PlaySound("Chosen");
+                        vib4.Vibrate(1f, 1f, TimeSpan.FromSeconds(0.5));
+                        GameManager.audio.PlaySound("Chosen");
                         player4Choice = 2;
                         p4Chosen = true;
                         if (correctAnswer == player4Choice)
-                            (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(3, 2);
+                            (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).AddScore(3, 2);
                     }
                 }
             }
@@ -289,16 +295,16 @@ namespace Bible_Trivia_AE
             {
                 bool ret = true;
 
-                if (XNALibrary.GameManager.data.player1 != null)
+                if (GameManager.data.player1 != null)
                     if (!p1Chosen)
                         ret = false;
-                if (XNALibrary.GameManager.data.player2 != null)
+                if (GameManager.data.player2 != null)
                     if (!p2Chosen)
                         ret = false;
-                if (XNALibrary.GameManager.data.player3 != null)
+                if (GameManager.data.player3 != null)
                     if (!p3Chosen)
                         ret = false;
-                if (XNALibrary.GameManager.data.player4 != null)
+                if (GameManager.data.player4 != null)
                     if (!p4Chosen)
                         ret = false;
 
@@ -309,7 +315,7 @@ namespace Bible_Trivia_AE
             return false;
         }
 
-        public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
+        public override void Update(GameTime gameTime)
         {
             // Input runs before the state step, so a press in the same frame as the timeout still
             // counts.
@@ -322,14 +328,14 @@ namespace Bible_Trivia_AE
             if (CheckIfAllChosen())
             {
                 showChoices = true;
-                XNALibrary.GameManager.audio.StopSound("tick tock 2", false);
+                GameManager.audio.StopSound("tick tock 2", false);
                 currState = GameState.correct;
             }
 
             base.Update(gameTime);
         }
 
-        private void HandleMotors(Microsoft.Xna.Framework.GameTime gameTime)
+        private void HandleMotors(GameTime gameTime)
         {
             vib1.Update(gameTime);
             vib2.Update(gameTime);
@@ -337,7 +343,7 @@ namespace Bible_Trivia_AE
             vib4.Update(gameTime);
         }
 
-        private void HandleStates(Microsoft.Xna.Framework.GameTime gameTime)
+        private void HandleStates(GameTime gameTime)
         {
             #region Playing
             if (currState == GameState.playing)
@@ -345,12 +351,12 @@ namespace Bible_Trivia_AE
                 // Counts frame time down; the move to correct happens only once it goes below
                 // zero, then it is clamped so the on-screen count shows 0.
                 playTimer -= gameTime.ElapsedGameTime;
-                if (playTimer < System.TimeSpan.Zero)
+                if (playTimer < TimeSpan.Zero)
                 {
                     showChoices = true;
-                    playTimer = System.TimeSpan.Zero;
-                    XNALibrary.GameManager.audio.StopSound("tick tock 2", false);
-                    XNALibrary.GameManager.audio.PlaySound("Times Up");
+                    playTimer = TimeSpan.Zero;
+                    GameManager.audio.StopSound("tick tock 2", false);
+                    GameManager.audio.PlaySound("Times Up");
                     currState = GameState.correct;
                 }
             }
@@ -361,11 +367,11 @@ namespace Bible_Trivia_AE
             if (currState == GameState.correct)
             {
                 correctChoiceSuspense -= gameTime.ElapsedGameTime;
-                if (correctChoiceSuspense < System.TimeSpan.Zero)
+                if (correctChoiceSuspense < TimeSpan.Zero)
                 {
-                    correctChoiceSuspense = System.TimeSpan.Zero;
+                    correctChoiceSuspense = TimeSpan.Zero;
                     showCorrect = true;
-                    XNALibrary.GameManager.audio.PlaySound("Correct");
+                    GameManager.audio.PlaySound("Correct");
                     currState = GameState.moveOn;
                 }
             }
@@ -376,11 +382,11 @@ namespace Bible_Trivia_AE
             if (currState == GameState.moveOn)
             {
                 showAnswersTimer -= gameTime.ElapsedGameTime;
-                if (showAnswersTimer < System.TimeSpan.Zero)
+                if (showAnswersTimer < TimeSpan.Zero)
                 {
                     if (currentScreenState == ScreenState.Active)
                     {
-                        (XNALibrary.GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).GoBack(false);
+                        (GameManager.screens.ScreenList["Living Room"] as LivingRoomScreen).GoBack(false);
 
                         // Set back to TransitionOn with position 0 so the next time this screen
                         // is shown it fades in again; after this the Active check fails and GoBack
@@ -393,7 +399,7 @@ namespace Bible_Trivia_AE
             #endregion
         }
 
-        public override void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, XNALibrary.PrimitiveBatch primBatch)
+        public override void Draw(SpriteBatch spriteBatch, PrimitiveBatch primBatch)
         {
             spriteBatch.Begin();
 
@@ -403,28 +409,28 @@ namespace Bible_Trivia_AE
             {
                 switch (correctAnswer)
                 {
-                    case 0: highlight.Draw(spriteBatch, new Microsoft.Xna.Framework.Vector2(297, 582), Microsoft.Xna.Framework.Color.White);
+                    case 0: highlight.Draw(spriteBatch, new Vector2(297, 582), Color.White);
                         break;
-                    case 1: highlight.Draw(spriteBatch, new Microsoft.Xna.Framework.Vector2(640, 582), Microsoft.Xna.Framework.Color.White);
+                    case 1: highlight.Draw(spriteBatch, new Vector2(640, 582), Color.White);
                         break;
-                    case 2: highlight.Draw(spriteBatch, new Microsoft.Xna.Framework.Vector2(979, 582), Microsoft.Xna.Framework.Color.White);
+                    case 2: highlight.Draw(spriteBatch, new Vector2(979, 582), Color.White);
                         break;
                 }
             }
             // Alpha scales with transitionPosition, so the scene fades in over the 1.5 second
             // transition on.
-            background.Draw(spriteBatch, new Microsoft.Xna.Framework.Vector2(635, 360), Microsoft.Xna.Framework.Color.White * transitionPosition);
+            background.Draw(spriteBatch, new Vector2(635, 360), Color.White * transitionPosition);
 
             DrawChoices(spriteBatch);
             // Seconds is the seconds part of the TimeSpan, 0 to 59; with a 30 second timer this is
             // the whole count, e.g. 12.7 s shows as 12.
-            XNALibrary.GameManager.gameText["Main"].Draw(playTimer.Seconds.ToString(), new Microsoft.Xna.Framework.Vector2(1100, 120), Microsoft.Xna.Framework.Color.White * transitionPosition);
+            GameManager.gameText["Main"].Draw(playTimer.Seconds.ToString(), new Vector2(1100, 120), Color.White * transitionPosition);
 
             spriteBatch.End();
             base.Draw(spriteBatch, primBatch);
         }
 
-        private void DrawChoices(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch)
+        private void DrawChoices(SpriteBatch spriteBatch)
         {
             // Player marks stay hidden until the answer phase ends, so players cannot copy each
             // other.
@@ -432,101 +438,101 @@ namespace Bible_Trivia_AE
                 return;
             // Each player's number is drawn at its own x offset inside the chosen slot (about 45
             // px apart), so several players on one slot do not overlap.
-            if (XNALibrary.GameManager.data.player1 != null)
+            if (GameManager.data.player1 != null)
             {
                 switch (player1Choice)
                 {
                     case 0:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("1",
-                                new Microsoft.Xna.Framework.Vector2(226, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("1",
+                                new Vector2(226, 540), Color.White);
                             break;
                         }
                     case 1:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("1",
-                                new Microsoft.Xna.Framework.Vector2(564, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("1",
+                                new Vector2(564, 540), Color.White);
                             break;
                         }
                     case 2:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("1",
-                                new Microsoft.Xna.Framework.Vector2(907, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("1",
+                                new Vector2(907, 540), Color.White);
                             break;
                         }
                 }
             }
 
-            if (XNALibrary.GameManager.data.player2 != null)
+            if (GameManager.data.player2 != null)
             {
                 switch (player2Choice)
                 {
                     case 0:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("2",
-                                new Microsoft.Xna.Framework.Vector2(272, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("2",
+                                new Vector2(272, 540), Color.White);
                             break;
                         }
                     case 1:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("2",
-                                new Microsoft.Xna.Framework.Vector2(612, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("2",
+                                new Vector2(612, 540), Color.White);
                             break;
                         }
                     case 2:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("2",
-                                new Microsoft.Xna.Framework.Vector2(952, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("2",
+                                new Vector2(952, 540), Color.White);
                             break;
                         }
                 }
             }
 
-            if (XNALibrary.GameManager.data.player3 != null)
+            if (GameManager.data.player3 != null)
             {
                 switch (player3Choice)
                 {
                     case 0:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("3",
-                                new Microsoft.Xna.Framework.Vector2(318, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("3",
+                                new Vector2(318, 540), Color.White);
                             break;
                         }
                     case 1:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("3",
-                                new Microsoft.Xna.Framework.Vector2(656, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("3",
+                                new Vector2(656, 540), Color.White);
                             break;
                         }
                     case 2:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("3",
-                                new Microsoft.Xna.Framework.Vector2(996, 540), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("3",
+                                new Vector2(996, 540), Color.White);
                             break;
                         }
                 }
             }
 
-            if (XNALibrary.GameManager.data.player4 != null)
+            if (GameManager.data.player4 != null)
             {
                 switch (player4Choice)
                 {
                     case 0:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("4",
-                                new Microsoft.Xna.Framework.Vector2(363, 539), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("4",
+                                new Vector2(363, 539), Color.White);
                             break;
                         }
                     case 1:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("4",
-                                new Microsoft.Xna.Framework.Vector2(703, 539), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("4",
+                                new Vector2(703, 539), Color.White);
                             break;
                         }
                     case 2:
                         {
-                            XNALibrary.GameManager.gameText["Answers"].Draw("4",
-                                new Microsoft.Xna.Framework.Vector2(1042, 539), Microsoft.Xna.Framework.Color.White);
+                            GameManager.gameText["Answers"].Draw("4",
+                                new Vector2(1042, 539), Color.White);
                             break;
                         }
                 }
