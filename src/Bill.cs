@@ -276,7 +276,7 @@ namespace Bible_Trivia_AE
 
             // The blend starts on the welcome animation so it has a valid source before any
             // narration is requested; Update only advances it once started is set.
-            blendedAnim = new AvatarBlendedAnimation((IAvatarAnimation)intro);
+            blendedAnim = new AvatarBlendedAnimation(intro);
 
             // Both targets are back-buffer sized with 3 multisamples and DiscardContents, so their
             // contents are only valid right after RendertToTarget fills them each frame.
@@ -359,7 +359,7 @@ namespace Bible_Trivia_AE
                     timeIntro = false;
 
                     intro.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)intro);
+                    blendedAnim.Play(intro);
                     // Until this first welcome sets started, the blend is never updated, so the
                     // avatar holds its initial pose; started is never cleared afterwards.
                     started = true;
@@ -384,42 +384,42 @@ namespace Bible_Trivia_AE
                     {
                         case 0:
                             fingersReady.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)fingersReady);
+                            blendedAnim.Play(fingersReady);
                             GameManager.audio.PlaySound("get_fingers_ready");
                             break;
                         case 1:
                             yourTurn.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)yourTurn);
+                            blendedAnim.Play(yourTurn);
                             GameManager.audio.PlaySound("its_your_turn");
                             break;
                         case 2:
                             letsPlay.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)letsPlay);
+                            blendedAnim.Play(letsPlay);
                             GameManager.audio.PlaySound("lets_play");
                             break;
                         case 3:
                             letsSee.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)letsSee);
+                            blendedAnim.Play(letsSee);
                             GameManager.audio.PlaySound("lets_see");
                             break;
                         case 4:
                             skills.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)skills);
+                            blendedAnim.Play(skills);
                             GameManager.audio.PlaySound("show_skills");
                             break;
                         case 5:
                             stepUp.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)stepUp);
+                            blendedAnim.Play(stepUp);
                             GameManager.audio.PlaySound("step_on_up");
                             break;
                         case 6:
                             turnToShine.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)turnToShine);
+                            blendedAnim.Play(turnToShine);
                             GameManager.audio.PlaySound("turn_to_shine");
                             break;
                         case 7:
                             youreUp.CurrentPosition = TimeSpan.Zero;
-                            blendedAnim.Play((IAvatarAnimation)youreUp);
+                            blendedAnim.Play(youreUp);
                             GameManager.audio.PlaySound("youre_up");
                             break;
                     }
@@ -437,7 +437,7 @@ namespace Bible_Trivia_AE
             {
                 case NarrationType.everyonePlays:
                     everyonePlays.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)everyonePlays);
+                    blendedAnim.Play(everyonePlays);
                     GameManager.audio.PlaySound("everyone_plays");
                     break;
                 // The intro case only arms the delay timer; the actual animation and sound start
@@ -450,32 +450,32 @@ namespace Bible_Trivia_AE
                     break;
                 case NarrationType.hurryUp:
                     hurryUp.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)hurryUp);
+                    blendedAnim.Play(hurryUp);
                     GameManager.audio.PlaySound("hurry_up");
                     break;
                 case NarrationType.haveAllDay:
                     haveAllDay.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)haveAllDay);
+                    blendedAnim.Play(haveAllDay);
                     GameManager.audio.PlaySound("have_all_day");
                     break;
                 case NarrationType.partWaiting:
                     partWaiting.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)partWaiting);
+                    blendedAnim.Play(partWaiting);
                     GameManager.audio.PlaySound("particular_reason_waiting");
                     break;
                 case NarrationType.pressA:
                     pressA.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)pressA);
+                    blendedAnim.Play(pressA);
                     GameManager.audio.PlaySound("press_a");
                     break;
                 case NarrationType.specWaiting:
                     specWaiting.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)specWaiting);
+                    blendedAnim.Play(specWaiting);
                     GameManager.audio.PlaySound("special_reason_waiting");
                     break;
                 case NarrationType.SecondComing:
                     SecondComing.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)SecondComing);
+                    blendedAnim.Play(SecondComing);
                     GameManager.audio.PlaySound("waiting_2nd_coming");
                     break;
                 // The player call plays now, and Update adds the random follow-up line once this
@@ -483,30 +483,30 @@ namespace Bible_Trivia_AE
                 case NarrationType.p1:
                     playAddon = true;
                     player1.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)player1);
+                    blendedAnim.Play(player1);
                     GameManager.audio.PlaySound("player1");
                     break;
                 case NarrationType.p2:
                     playAddon = true;
                     player2.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)player2);
+                    blendedAnim.Play(player2);
                     GameManager.audio.PlaySound("player2");
                     break;
                 case NarrationType.p3:
                     playAddon = true;
                     player3.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)player3);
+                    blendedAnim.Play(player3);
                     GameManager.audio.PlaySound("player3");
                     break;
                 case NarrationType.p4:
                     playAddon = true;
                     player4.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)player4);
+                    blendedAnim.Play(player4);
                     GameManager.audio.PlaySound("player4");
                     break;
                 case NarrationType.whistle:
                     whistle.CurrentPosition = TimeSpan.Zero;
-                    blendedAnim.Play((IAvatarAnimation)whistle);
+                    blendedAnim.Play(whistle);
                     GameManager.audio.PlaySound("whistle");
                     break;
             }
@@ -527,7 +527,7 @@ namespace Bible_Trivia_AE
                 renderer.View = view;
                 renderer.Projection = projection;
 
-                renderer.Draw((IAvatarAnimation)blendedAnim);
+                renderer.Draw(blendedAnim);
 
                 //set target before drawing
                 GameManager.graphics.GraphicsDevice.SetRenderTarget(boxTarget);
@@ -590,7 +590,7 @@ namespace Bible_Trivia_AE
                     // Before a win the billboard shows the live composed host image; after a win
                     // it shows the static winner background instead.
                     if (!wonGame)
-                        effect.DiffuseMapTexture = (Texture2D)boxTarget;
+                        effect.DiffuseMapTexture = boxTarget;
                     else
                         effect.DiffuseMapTexture = winnerBack.texture;
                 }

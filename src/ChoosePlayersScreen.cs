@@ -203,7 +203,7 @@ namespace Bible_Trivia_AE
         {
             // The avatar is turned half a circle so it faces the camera. The camera sits 3 units
             // out at height 1 and looks level at the avatar's upper body.
-            world = Matrix.CreateRotationY((float)Math.PI);
+            world = Matrix.CreateRotationY(MathHelper.Pi);
             view = Matrix.CreateLookAt(new Vector3(0, 1, 3),
                                        new Vector3(0, 1, 0), Vector3.Up);
             // The aspect ratio comes from the viewport, so portraits stay undistorted in the

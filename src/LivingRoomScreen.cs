@@ -492,7 +492,6 @@ namespace Bible_Trivia_AE
             //------------player camera mode------//
             if (cam.currMode == Camera3D.CameraMode.player)
             {
-                cam.Position = new Vector3(cam.Position.X, cam.Position.Y, cam.Position.Z);
                 cam.Position = Vector3.Clamp(cam.Position,
                                                    new Vector3(-12.600f, .4f, -19.8f),
                                                    new Vector3(3.42f, 0.9f, -4.89f));
@@ -654,7 +653,7 @@ namespace Bible_Trivia_AE
             int minutes = System.DateTime.Now.Minute;
             float nextHourPrecent = minutes/60.0f;
             // swing = sin(time * speed) * magnitude
-            float swing = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * (double) 2);
+            float swing = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 2);
             float swingMagnitude = 0.1f;
             hour.World = Matrix.CreateScale(hour.World.M11) * Matrix.CreateRotationX(-MathHelper.ToRadians((hours + nextHourPrecent) * 30) + MathHelper.ToRadians(90)) * Matrix.CreateTranslation(hourPos);
             minute.World = Matrix.CreateScale(minute.World.M11) * Matrix.CreateRotationX(-MathHelper.ToRadians(minutes * 6) + MathHelper.ToRadians(90)) * Matrix.CreateTranslation(minutePos);
@@ -1054,8 +1053,8 @@ namespace Bible_Trivia_AE
             }
             // winPoint also sets the avatar box size, 50×50 pixels, so changing the winning score
             // changes the card layout.
-            avatarBack.Draw(spriteBatch, new Rectangle((int)pos.X + 14, (int)pos.Y + 2, (int)winPoint, (int)winPoint), Color.White);
-            spriteBatch.Draw(target, new Rectangle((int)pos.X + 14, (int)pos.Y + 2, (int)winPoint, (int)winPoint), new Rectangle(559, 204, 183, 183), Color.White);
+            avatarBack.Draw(spriteBatch, new Rectangle((int)pos.X + 14, (int)pos.Y + 2, winPoint, winPoint), Color.White);
+            spriteBatch.Draw(target, new Rectangle((int)pos.X + 14, (int)pos.Y + 2, winPoint, winPoint), new Rectangle(559, 204, 183, 183), Color.White);
             GameManager.gameText["ScoreBoard"].Draw(name, pos + new Vector2(15, -11), Color.Black, 0, Text.Justification.Center);
             GameManager.gameText["Score"].Draw(player.Score.ToString(), pos + new Vector2(72, 32), Color.Black, 0, Text.Justification.Center);
         }

@@ -87,27 +87,23 @@ namespace Bible_Trivia_AE
                         GameManager.screens.SwapScreen(myName, "MainMenu", myName);
                         GameManager.audio.PlaySound("Net Swish");
                         // The as-cast yields null if the game is not a StarterGame, and the
-                        // following call would then throw.
-                        StarterGame game = GameManager.game as StarterGame;
-                        game.ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
+                        // call would then throw.
+                        (GameManager.game as StarterGame).ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
                         break;
                     case 1:
                         GameManager.screens.SwapScreen(myName, "MainMenu", myName);
                         GameManager.audio.PlaySound("Net Swish");
-                        StarterGame game1 = GameManager.game as StarterGame;
-                        game1.ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
+                        (GameManager.game as StarterGame).ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
                         break;
                     case 2:
                         GameManager.screens.SwapScreen(myName, "MainMenu", myName);
                         GameManager.audio.PlaySound("Net Swish");
-                        StarterGame game2 = GameManager.game as StarterGame;
-                        game2.ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
+                        (GameManager.game as StarterGame).ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
                         break;
                     case 3:
                         GameManager.screens.SwapScreen(myName, "MainMenu", myName);
                         GameManager.audio.PlaySound("Net Swish");
-                        StarterGame game3 = GameManager.game as StarterGame;
-                        game3.ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
+                        (GameManager.game as StarterGame).ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
                         break;
                 }
             }

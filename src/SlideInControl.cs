@@ -59,7 +59,7 @@ namespace Bible_Trivia_AE
                 // the lerp factor; at 60 fps one step adds about 0.033 s, about 15 frames to
                 // arrive.
                 delta += TimeSpan.FromSeconds(gameTime.ElapsedGameTime.TotalSeconds * 2);
-                (delta) = TimeSpan.FromSeconds(MathHelper.Clamp((float)delta.TotalSeconds, 0.0f, (0.5f)));
+                delta = TimeSpan.FromSeconds(MathHelper.Clamp((float)delta.TotalSeconds, 0.0f, 0.5f));
                 // Position and opacity share one factor, so the prompt is fully opaque exactly
                 // when it reaches end.
                 position = Vector2.Lerp(start, end, (float)delta.TotalSeconds * 2);
@@ -70,7 +70,7 @@ namespace Bible_Trivia_AE
                 // Disengaged prompts run the same curve backwards; offScreen is set only once
                 // delta clamps to exactly zero.
                 delta -= TimeSpan.FromSeconds(gameTime.ElapsedGameTime.TotalSeconds * 2);
-                (delta) = TimeSpan.FromSeconds(MathHelper.Clamp((float)delta.TotalSeconds, 0.0f, (0.5f)));
+                delta = TimeSpan.FromSeconds(MathHelper.Clamp((float)delta.TotalSeconds, 0.0f, 0.5f));
                 position = Vector2.Lerp(start, end, (float)delta.TotalSeconds * 2);
                 opacity = MathHelper.Lerp(0.0f, 1.0f, (float)delta.TotalSeconds * 2);
                 if (delta == TimeSpan.Zero)
@@ -81,7 +81,7 @@ namespace Bible_Trivia_AE
                 // Held-back prompts slide out the same way even while engaged, but stay in
                 // currentControls because only ControlsReady swaps the list.
                 delta -= TimeSpan.FromSeconds(gameTime.ElapsedGameTime.TotalSeconds * 2);
-                (delta) = TimeSpan.FromSeconds(MathHelper.Clamp((float)delta.TotalSeconds, 0.0f, (0.5f)));
+                delta = TimeSpan.FromSeconds(MathHelper.Clamp((float)delta.TotalSeconds, 0.0f, 0.5f));
                 position = Vector2.Lerp(start, end, (float)delta.TotalSeconds * 2);
                 opacity = MathHelper.Lerp(0.0f, 1.0f, (float)delta.TotalSeconds * 2);
                 if (delta == TimeSpan.Zero)

@@ -225,7 +225,7 @@ namespace Bible_Trivia_AE
                 {
                     GameManager.screens.SwapScreen(GameManager.screens.activeScreen.myName, "MainMenu");
                     GameManager.audio.PlaySound("Net Swish");
-                    ((StarterGame)GameManager.game).ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
+                    ChangeControls(new SlideInControl(SlideInControl.ButtonType.a, "CONTINUE", new Vector2(0, 630), new Vector2(160, 630), new Color(255, 255, 255)));
                     drawDots = true;
                     isTrial = false;
                 }
