@@ -99,7 +99,7 @@ namespace Bible_Trivia_AE
         /// <summary>
         /// The billboard lookup runs here, so the scene must already contain an object named
         /// "billboard"; if Find fails, billboard stays null and the visibility checks in
-        /// RendertToTarget and Draw will throw.
+        /// RenderToTarget and Draw will throw.
         /// </summary>
         public Bill(SceneInterface scene)
         {
@@ -121,7 +121,7 @@ namespace Bible_Trivia_AE
             this.content = content;
 
             // The renderer is built from the description loaded in the constructor, so LoadContent
-            // must run after construction and before any Draw or RendertToTarget call.
+            // must run after construction and before any Draw or RenderToTarget call.
             renderer = new AvatarRenderer(bill, true);
 
             #region Load AvatarAnimations
@@ -279,7 +279,7 @@ namespace Bible_Trivia_AE
             blendedAnim = new AvatarBlendedAnimation(intro);
 
             // Both targets are back-buffer sized with 3 multisamples and DiscardContents, so their
-            // contents are only valid right after RendertToTarget fills them each frame.
+            // contents are only valid right after RenderToTarget fills them each frame.
             avatarTarget = new RenderTarget2D(GameManager.graphics.GraphicsDevice,
                 GameManager.graphics.GraphicsDevice.PresentationParameters.BackBufferWidth,
                  GameManager.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, false,
@@ -516,7 +516,7 @@ namespace Bible_Trivia_AE
         /// Renders to the renderTargets - one for avatar, one for box.
         /// </summary>
         /// <param name="sprBatch"></param>
-        public void RendertToTarget(SpriteBatch sprBatch)
+        public void RenderToTarget(SpriteBatch sprBatch)
         {
             if (billboard.Visibility == ObjectVisibility.Rendered)
             {

@@ -651,11 +651,11 @@ namespace Bible_Trivia_AE
         {
             int hours = System.DateTime.Now.Hour;
             int minutes = System.DateTime.Now.Minute;
-            float nextHourPrecent = minutes/60.0f;
+            float nextHourPercent = minutes/60.0f;
             // swing = sin(time * speed) * magnitude
             float swing = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 2);
             float swingMagnitude = 0.1f;
-            hour.World = Matrix.CreateScale(hour.World.M11) * Matrix.CreateRotationX(-MathHelper.ToRadians((hours + nextHourPrecent) * 30) + MathHelper.ToRadians(90)) * Matrix.CreateTranslation(hourPos);
+            hour.World = Matrix.CreateScale(hour.World.M11) * Matrix.CreateRotationX(-MathHelper.ToRadians((hours + nextHourPercent) * 30) + MathHelper.ToRadians(90)) * Matrix.CreateTranslation(hourPos);
             minute.World = Matrix.CreateScale(minute.World.M11) * Matrix.CreateRotationX(-MathHelper.ToRadians(minutes * 6) + MathHelper.ToRadians(90)) * Matrix.CreateTranslation(minutePos);
             pendulum.World = Matrix.CreateScale(pendulum.World.M11) * Matrix.CreateRotationX(swing * swingMagnitude) * Matrix.CreateTranslation(pendPos);
             
@@ -900,14 +900,14 @@ namespace Bible_Trivia_AE
         /// </summary>
         private int highestScore()
         {
-            int a = GameManager.data.player1Score;
-            if (GameManager.data.player2Score > a)
-                a = GameManager.data.player2Score;
-            if (GameManager.data.player3Score > a)
-                a = GameManager.data.player3Score;
-            if (GameManager.data.player4Score > a)
-                a = GameManager.data.player4Score;
-            return a;
+            int highest = GameManager.data.player1Score;
+            if (GameManager.data.player2Score > highest)
+                highest = GameManager.data.player2Score;
+            if (GameManager.data.player3Score > highest)
+                highest = GameManager.data.player3Score;
+            if (GameManager.data.player4Score > highest)
+                highest = GameManager.data.player4Score;
+            return highest;
         }
         /// <summary>
         /// Allows the game screen to draw itself.
@@ -916,7 +916,7 @@ namespace Bible_Trivia_AE
         {
             //-------------avatar rendering---------//
             RenderTargetAvatars(spriteBatch);
-            bill.RendertToTarget(spriteBatch);
+            bill.RenderToTarget(spriteBatch);
             //------------Sunburn-------------//
             if (!SplashScreenGameComponent.DisplayComplete)
             {

@@ -95,13 +95,13 @@ namespace Bible_Trivia_AE
             back.Draw(spriteBatch, GameManager.screens.screenCenter, Color.White * TransitionPosition);
             // Fixed x of 565 keeps the centred text from shifting as dots are added.
             GameManager.gameText["Score"].Draw(loadingMessage, new Vector2(565, 600), Color.White * TransitionPosition, 0, Text.Justification.Center);
-            string version = @"""All Scripture is given by inspiration of God,
+            string verse = @"""All Scripture is given by inspiration of God,
  and is profitable for doctrine, for reproof,
  for correction, for instruction in righteousness,
  that the man of God may be complete,
  thoroughly equipped for every good work.""
 -2 Timothy 3:16-17";
-            GameManager.gameText["Score"].Draw(version, new Vector2(640, 360), Color.White * TransitionPosition, 0, Text.Justification.Center);
+            GameManager.gameText["Score"].Draw(verse, new Vector2(640, 360), Color.White * TransitionPosition, 0, Text.Justification.Center);
             spriteBatch.End();
 
             // present the back buffer
